@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Branchable : MonoBehaviour
+{
+  public Plant plant;
+}

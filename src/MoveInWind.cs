@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class MoveInWind : MonoBehaviour
+{
+	public bool insideOnly;
+
+	public float windResistance = 1f;
+
+	private Quaternion originalLocalRotation;
+
+	private float windOffset;
+
+	private void Start()
+	{
+		originalLocalRotation = base.transform.localRotation;
+		// A random phase per object keeps neighbours from swaying in step.
+		windOffset = Random.Range(0f, 1f);
+	}
+
+	private void Update()
+	{
+		float num = (insideOnly ? Weather.weather.windMag : Weather.weather.outsideWindMag);
+		Vector3 vector = (insideOnly ? Weather.weather.windVelocity : Weather.weather.outsideWindVelocity);
+		// Only the wind's y component is taken, mixed with the rest rotation's raw quaternion x
+		// and z.
+		Vector3 vector2 = new Vector3(originalLocalRotation.x, vector.y, originalLocalRotation.z);
+		// Skips near-zero vectors, for which LookRotation has no usable direction.
+		if (vector2.sqrMagnitude > 0.0001f)
+		{
+			Quaternion b = Quaternion.LookRotation(vector2 + Vector3.one * 1E-06f, Vector3.up);
+			// The blend weight swings between 0 and windResistance * magnitude; e.g. resistance 1
+			// and magnitude 0.4 sway between the rest pose and 40% towards the wind.
+			base.transform.localRotation = Quaternion.Lerp(originalLocalRotation, b, windResistance * num * (0.5f + 0.5f * Mathf.Sin(2f * windOffset * Mathf.PI + Time.time * (insideOnly ? Weather.weather.windTimeSpeed : Weather.weather.outsideWindTimeSpeed))));
+		}
+	}
+}

@@ -1,0 +1,311 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.IO;
+using UnityEngine.UI;
+
+public class SaveLoad : MonoBehaviour
+{
+    private static SaveLoad _saveLoad;
+    public static SaveLoad saveLoad
+    {
+        get
+        {
+            if (_saveLoad == null)
+            {
+                _saveLoad = FindObjectOfType<SaveLoad>();
+            }
+            return _saveLoad;
+        }
+    }
+
+    public string gameStatePath = "/gameState.gd";
+    public string backupPath = "/gameState-backup.gd";
+    public DateTime lastBackupTime = System.DateTime.Now;
+    private static int backupMinutes = 5;
+
+    public static GameState gameState;
+
+    public void Awake()
+    {
+        Load();
+        LoadSettings();
+    }
+
+    private void Update()
+    {
+        if (Application.platform != RuntimePlatform.WebGLPlayer)
+        {
+            if (Input.GetKeyDown(KeyCode.Escape) && !ConfirmationView.confirmationView.IsOpen())
+            {
+                // Can't call web gl quit so only list if not web gl
+                ConfirmationView.confirmationView.Reveal("Quit the game?", QuitGame);
+            }
+        }
+    }
+
+    public static void Save()
+    {
+        saveLoad._Save();
+        if (System.DateTime.Now > saveLoad.lastBackupTime.AddMinutes(backupMinutes))
+        {
+            saveLoad._Save(true);
+        }
+    }
+
+    public static void Load(bool forceNewGame = false)
+    {
+        saveLoad._Load(false, forceNewGame);
+    }
+
+    public static void LoadBackup()
+    {
+        saveLoad._Load(true);
+        FocusController.ChangeViewToFocusOn(null);
+    }
+    #region Instance
+
+    public void _Save(bool backup = false)
+    {
+        gameState.ClearInCurrentRoomData();
+
+        List<Focusable> _focusables = Focusable.All();
+
+        foreach (Focusable child in _focusables)
+        {
+            if (child.SaveMe())
+            {
+                // Always save items who are in this room
+                // This includes items in the game inventory as their saveData.roomeID
+                // was set when they were taken out of a room
+                if (child.saveData.roomID == gameState.generalData.roomID || child.saveData.SaveIfNotInRoom())
+                {
+                    child.SaveObj();
+                }
+            }
+        }
+        WriteGameStateToFile(PersistentDataPath("1.1") + gameStatePath);
+        if (backup)
+        {
+            Debug.Log("backing up");
+            lastBackupTime = System.DateTime.Now;
+            WriteGameStateToFile(PersistentDataPath("1.1") + backupPath);
+        };
+
+        if (Application.platform == RuntimePlatform.WebGLPlayer)
+        {
+            RunJS.runJS.SyncFS();
+        }
+    }
+
+    public void WriteGameStateToFile(string filepath)
+    {
+        BinaryFormatter bf = new BinaryFormatter();
+        FileStream file = File.Create(filepath);
+        bf.Serialize(file, gameState);
+        file.Close();
+    }
+
+    public void _Load(bool loadBackup, bool forceNewGame = false)
+    {
+        BinaryFormatter bf = new BinaryFormatter();
+
+        if (Application.platform == RuntimePlatform.WebGLPlayer)
+        {
+            if (!Directory.Exists(PersistentDataPath("1.1")))
+            {
+                Directory.CreateDirectory(PersistentDataPath("1.1"));
+            }
+        }
+
+        string specificPath;
+        if (loadBackup)
+        {
+            specificPath = PersistentDataPath("1.1") + backupPath;
+        }
+        else
+        {
+            specificPath = PersistentDataPath("1.1") + gameStatePath;
+        }
+
+        gameState = FindGameStateAtPath(ref bf, specificPath);
+        // also check for previous game states in previous persistancedatapaths
+        if (gameState == null)
+        {
+            gameState = FindGameStateAtPath(ref bf, PersistentDataPath("1.0") + gameStatePath);
+        }
+
+        if (gameState == null | forceNewGame)
+        {
+            _ClearSave();
+            gameState = new GameState();
+            gameState.AssignDefaults();
+        }
+
+        if (OutdatedVersionCheck(gameState))
+        {
+            return;
+        }
+
+        MigrationCheck(gameState.generalData.version);
+        gameState.generalData.version = Application.version;
+
+        // HACK to trigger migration in PlantAndPot.cs
+        foreach (PlantAndPot plant in PlantAndPot.AllPlantAndPots().ToList()) { Destroy(plant.gameObject); }
+
+        // I HAAATE THIS
+        foreach (Furniture furn in Furniture.AllFurniture().ToList()) { if (furn.nonStatic) { Destroy(furn.gameObject); } }
+
+        foreach (Doodad doodad in Doodad.AllDoodads().ToList()) { Destroy(doodad.gameObject); }
+
+        foreach (Anchor anchor in Anchor.AllAnchors().ToList()) { anchor.occupiedBy = null; }
+
+        StatusButtonControl.statusButtonControl.allButtons.Clear();
+
+        gameState.LoadAll();
+    }
+
+    private GameState FindGameStateAtPath(ref BinaryFormatter bf, string path)
+    {
+        if (File.Exists(path))
+        {
+            try
+            {
+                using (FileStream file = File.Open(path, FileMode.Open))
+                {
+                    GameState returnvalue = (GameState)bf.Deserialize(file);
+                    return returnvalue;
+                }
+            }
+            catch (Exception)
+            {
+                // catch version issues 
+                return null;
+            }
+        }
+        else
+        {
+            return null;
+        }
+    }
+
+    public void _ClearSave()
+    {
+        if (File.Exists(PersistentDataPath("1.1") + gameStatePath))
+        {
+            File.Delete(PersistentDataPath("1.1") + gameStatePath);
+        }
+
+        if (File.Exists(PersistentDataPath("1.0") + gameStatePath))
+        {
+            File.Delete(PersistentDataPath("1.0") + gameStatePath);
+        }
+    }
+
+    public void LoadSettings()
+    {
+        if (Application.platform != RuntimePlatform.WebGLPlayer)
+        {
+            Vector2Int res = SettingsView.resolutions[gameState.generalData.resolution];
+            Screen.SetResolution(res.x, res.y, false);
+        }
+    }
+
+    private void OnApplicationQuit()
+    {
+        Save();
+    }
+
+    public void QuitGame()
+    {
+        Application.Quit();
+    }
+
+    // Get path string for platform - using their default is best for standalone (no version path)
+    // For web gl we need a version number that won't change to maintain save data in library
+    public string PersistentDataPath(string versionStr)
+    {
+        if (Application.platform == RuntimePlatform.WebGLPlayer)
+        {
+            return "idbfs/plantdaddy" + versionStr + "/";
+        }
+        else
+        {
+            return Application.persistentDataPath;
+        }
+    }
+
+    #endregion
+
+    private void MigrationCheck(string saveVersion)
+    {
+        string[] _saveVersion = saveVersion.Split('.');
+        int majorVersion = int.Parse(_saveVersion[0]);
+        if (majorVersion < 1 || (majorVersion == 1 && int.Parse(_saveVersion[1]) < 1))
+        {
+            Debug.Log("MIGRATING TO 1.1.0 previous version (" + saveVersion + ")");
+            Debug.Log("ADDING 'STATIC' KEY TO ALL SAVE DATA");
+            foreach (var furiture in gameState.furnitureData)
+            {
+                if (furiture.subType == "Window")
+                {
+                    furiture.data["static"] = "True";
+                } 
+                else 
+                {
+                    furiture.data["static"] = "False";
+                }
+                furiture.data["visualBoolZero"] = "False";
+            }
+            foreach (var plant in gameState.plantData)
+            {
+                plant.data["name"] = "";
+                plant.data["static"] = "False";
+            }
+            foreach (var doodad in gameState.doodadData)
+            {
+                doodad.data["static"] = "False";
+            }
+            Debug.Log("ADDING BATHROOM STATIC OBJECTS");
+            gameState.furnitureData.AddRange(GameState.GetBathroomStaticFurniture());
+            Debug.Log("ADDING BATHROOM TUTORIALS");
+            gameState.tutorialData.AddRange(GameState.bathroomTutorialData);
+        }
+    }
+
+    // check if the save data was generated by a newer version of the game
+    // don't prevent from opening, warn the user 
+    private bool OutdatedVersionCheck(GameState gameState)
+    {
+        bool outdatedVersion = false;
+        string[] splitSaveDataVersion = gameState.generalData.version.Split('.');
+        string[] splitAppVersion = Application.version.Split('.');
+
+        for (int i = 0; i < splitSaveDataVersion.Length; i++)
+        {
+            // if the first version # is bigger, we have a newer version. done.
+            if (int.Parse(splitSaveDataVersion[i]) > int.Parse(splitAppVersion[i]))
+            {
+                outdatedVersion = true;
+                break;
+            }
+            else if (int.Parse(splitSaveDataVersion[i]) < int.Parse(splitAppVersion[i]))
+            {
+                break;
+            }
+        }
+
+        if (outdatedVersion)
+        {
+            string message = "<size=24>Hmm.. looks like your save is from a newer version of plant daddy.\nAre you sure you opened the right version?</size>";
+            message += "\n\n";
+            message += "<size=24>Your save version: " + gameState.generalData.version + "\nThis app's version: " + Application.version + "</size>";
+            ConfirmationView.confirmationView.hideOnStart = false;
+            ConfirmationView.confirmationView.Reveal(message, null, null, false, true);
+        }
+
+        return outdatedVersion;
+    }
+}

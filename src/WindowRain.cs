@@ -1,0 +1,22 @@
+/*
+ * Waits until Weather has created its rain materials, then assigns the near or far one to this
+ * mesh once.
+ */
+using UnityEngine;
+
+// Apply appropriate material for rain.
+public class WindowRain : MonoBehaviour
+{
+   public bool near;
+   private bool doneIt;
+
+   void Update()
+   {
+      if (Weather.rainMat != null && !doneIt)
+      {
+         GetComponent<MeshRenderer>().sharedMaterial = (near) ? Weather.rainMat : Weather.farRainMat;
+         doneIt = true;
+      }
+
+   }
+}
