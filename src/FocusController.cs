@@ -61,7 +61,7 @@ public class FocusController : MonoBehaviour
 			// The plant's highest point is recalculated before placing its view camera, since the
 			// plant may have grown.
 			if (focusOn is PlantAndPot) {
-				(focusOn as PlantAndPot).HighestPoint(recalcRequired: true);
+				(focusOn as PlantAndPot).HighestPoint(force: true);
 				(focusOn as PlantAndPot).PositionViewCamera();
 			}
 		}

@@ -117,7 +117,7 @@ public class FurnitureView : View
 
     public void OnNewFurnitureFocused()
     {
-        bool movable = FocusController.viewFurniture.movementType != MovementType.Anchored;
+        bool movable = FocusController.viewFurniture.movementType != Anchor.movementTypes.none;
         moveableButtons.gameObject.SetActive(movable);
 
         string text;

@@ -159,22 +159,22 @@ public class GameState
 		// The first failure offers the backup; after a backup attempt, it offers a wipe or quit.
 		if (!attemptedLoadFromBackup)
 		{
-			ConfirmationView.confirmationView.Reveal(text, null, LoadBackupConfirmation, isFinalWarning: false);
+			ConfirmationView.confirmationView.Reveal(text, null, LoadBackupConfirmation, _revealNo: false);
 			return;
 		}
-		ConfirmationView.confirmationView.Reveal(text, null, BackupFailedConfirmation, isFinalWarning: false);
+		ConfirmationView.confirmationView.Reveal(text, null, BackupFailedConfirmation, _revealNo: false);
 	}
 
 	public void LoadBackupConfirmation()
 	{
 		// Set before loading the backup so a second failure takes the wipe-or-quit path.
 		attemptedLoadFromBackup = true;
-		ConfirmationView.confirmationView.Reveal("Will try to load from backup.", null, SaveLoad.LoadBackup, isFinalWarning: false, askDoNotShowAgain: false);
+		ConfirmationView.confirmationView.Reveal("Will try to load from backup.", null, SaveLoad.LoadBackup, _revealNo: false, large: false);
 	}
 
 	public void BackupFailedConfirmation()
 	{
-		ConfirmationView.confirmationView.Reveal("Sorry, it looks like loading from the backup failed :(\n\n<b>Do you want to erase all your data and start again?</b>\n\nIf not, click 'No', and the game will quit. Please post the screenshot of the error in the support thread so Robin can try to help.", ClearSave, Application.Quit, isFinalWarning: true);
+		ConfirmationView.confirmationView.Reveal("Sorry, it looks like loading from the backup failed :(\n\n<b>Do you want to erase all your data and start again?</b>\n\nIf not, click 'No', and the game will quit. Please post the screenshot of the error in the support thread so Robin can try to help.", ClearSave, Application.Quit, _revealNo: true);
 	}
 
 	public void ClearSave()

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using UnityEngine;
-using Ookii.Dialogs;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;

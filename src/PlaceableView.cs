@@ -140,7 +140,7 @@ public class PlaceableView : View
         }
         else
         {
-            ConfirmationView.confirmationView.Reveal("You can't see notes on this plant yet.\nStudy it in the nursery first!");
+            ConfirmationView.confirmationView.Reveal("You can't see notes on this plant yet.\nStudy it in the nursery first!", null, null);
         }
     }
 
@@ -346,7 +346,7 @@ public class PlaceableView : View
 
     public void WaterPlant()
     {
-        FocusController.viewPlantAndPot.BumpGrowthStage(premature: true);
+        FocusController.viewPlantAndPot.BumpGrowthStage(playSound: true);
     }
 
     public void OpenNameDialog() 

@@ -1,5 +1,4 @@
 using System;
-using Ookii.Dialogs;
 using System.Linq;
 using System.Collections.Generic;
 using TMPro;

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
-using Ookii.Dialogs;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using TMPro;
 
-using B83.Win32;
 
 [System.Serializable]
 public class SaveData

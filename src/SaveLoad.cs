@@ -41,7 +41,7 @@ public class SaveLoad : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.Escape) && !ConfirmationView.confirmationView.IsOpen())
             {
                 // Can't call web gl quit so only list if not web gl
-                ConfirmationView.confirmationView.Reveal("Quit the game?", QuitGame);
+                ConfirmationView.confirmationView.Reveal("Quit the game?", QuitGame, null, true);
             }
         }
     }
