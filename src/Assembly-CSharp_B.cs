@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO.Compression;
 using System.Linq;
-using Ookii.Dialogs;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
@@ -336,9 +335,9 @@ public class InventoryItemButton : MonoBehaviour
         }
         else
         {
-            // Without a non-empty name the title comes from the shop item; First throws if the
-            // shop id is missing.
-            title = ShopItems.shopItems.items.First(x => x.id == saveData.shopItemID).title;
+            // Without a non-empty name the title comes from the type, also for the to-do list,
+            // which no shop item sells.
+            title = saveData.GetTitleFromType();
         }
         
         // Rare-trait count is shown with a sprite tag, only when positive.

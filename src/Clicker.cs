@@ -13,6 +13,11 @@ public class Clicker : MonoBehaviour
 		clicker = this;
 	}
 	
+	private void Update()
+	{
+		DoMouseInput();
+	}
+	
 	public void DoMouseInput()
 	{
 		//It would be better to cast a ray from the camera position,

@@ -68,6 +68,11 @@ public class Focusable : Saveable
 		return placeable == null || !placeable.placeableData.pickedUp;
 	}
 	
+	void Update()
+	{
+		FocusableUpdate();
+	}
+	
 	public virtual void FocusableUpdate()
 	{
 		//Here, we adjust the audioSources volume up if playing, and down if paused.

@@ -64,6 +64,7 @@ public class LightColumn : LightSource
 
     void Update()
     {
+        if (!ranCheck) EnableBackColumnCheck();
     }
 
     #region BackColumn
