@@ -52,8 +52,10 @@ namespace UnityEngine
 				if (!b.destroyed && b.gameObject.activeInHierarchy) Send(b, Msg.OnApplicationQuit);
 		}
 
+		// Unloads the scene: every object is destroyed (OnDisable, OnDestroy), then all state is forgotten.
 		public static void ResetAll()
 		{
+			foreach (Component c in components.ToArray()) if (!c.destroyed) DestroyNow(c.gameObject);
 			components = new List<Component>();
 			behaviours = new List<MonoBehaviour>();
 			pendingDestroy = new List<(Object, double)>();
