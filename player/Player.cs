@@ -135,12 +135,20 @@ public static class Player
 			if (!f.gameObject.activeInHierarchy || f is Anchor a && (a.occupied || (a.movementType == Anchor.movementTypes.plant
 				? Placeable.pickedUpPlaceable == null : Furniture.pickedUpFurniture == null || Furniture.pickedUpFurniture.movementType != a.movementType)))
 				continue;
-			Focusable.status status = f.GetStatus(out string text, out bool noShow);
 			Vector3 s = Camera.main.WorldToScreenPoint(f.transform.position);
-			sb.Append($"  {Name(f)} at {s.x:F0} {s.y:F0}");
-			if (f is PlantAndPot p)
-				sb.Append($" stage {p.plantAndPotData.growthStage} {p.plantAndPotData.growthStageProgress:P0} light {p.plantAndPotData.lightAmount}");
-			sb.AppendLine(status == Focusable.status.none ? "" : $" {status} {text}");
+			try
+			{
+				Focusable.status status = f.GetStatus(out string text, out bool noShow);
+				string line = $"  {Name(f)} at {s.x:F0} {s.y:F0}";
+				if (f is PlantAndPot p)
+					line += $" stage {p.plantAndPotData.growthStage} {p.plantAndPotData.growthStageProgress:P0} light {p.plantAndPotData.lightAmount}";
+				sb.AppendLine(line + (status == Focusable.status.none ? "" : $" {status} {text}"));
+			}
+			catch (Exception e)
+			{
+				// A record that failed to load leaves its object half made.
+				sb.AppendLine($"  #{f.objId} at {s.x:F0} {s.y:F0} ! {e.Message}");
+			}
 		}
 		return sb.ToString();
 	}
@@ -158,19 +166,23 @@ public static class Player
 	// A screen part: its visible texts, then its buttons with their texts, sliders, toggles and fields.
 	static void Section(StringBuilder sb, string name, GameObject root, bool always)
 	{
-		var parts = root.GetComponentsInChildren<TMP_Text>().Where(t => t.GetComponentInParent<Selectable>() == null).Select(Text).Where(t => t != "").ToList();
+		var parts = root.GetComponentsInChildren<Graphic>().Where(t => t.GetComponentInParent<Selectable>() == null).Select(Text).Where(t => t != "").ToList();
 		foreach (Selectable s in root.GetComponentsInChildren<Selectable>())
 			parts.Add(s switch
 			{
 				Slider l => $"{l.name}={l.value}",
 				Toggle g => $"{g.name}={g.isOn}",
 				TMP_InputField f => $"{f.name}=\"{f.text}\"",
-				_ => "[" + string.Join(" ", new[] { Label(s) }.Concat(s.GetComponentsInChildren<TMP_Text>().Select(Text).Where(t => t != ""))) + "]",
+				_ => "[" + string.Join(" ", new[] { Label(s) }.Concat(s.GetComponentsInChildren<Graphic>().Select(Text).Where(t => t != ""))) + "]",
 			});
 		if (always || parts.Count > 0) sb.AppendLine($"{name}: {string.Join(" ", parts)}");
 	}
 
-	static string Text(TMP_Text t) => t.enabled && t.text != "" ? "\"" + t.text.Replace("\n", "\\n") + "\"" : "";
+	static string Text(Graphic g)
+	{
+		string s = g is TMP_Text t ? t.text : g is Text x ? x.text : "";
+		return g.enabled && s != "" ? "\"" + s.Replace("\n", "\\n") + "\"" : "";
+	}
 
 	static string Label(Selectable b)
 	{

@@ -154,6 +154,9 @@ CameraAngle v 0 0 0 0 0 0
 PrimaryMatSmoothness f 0 1
 PrimaryMatMetallic f 0 1";
 
+	const string books = " plantBook{ChangePage:False>buttons ChangePage:True>buttons} furnitureBook{ChangePage:False>buttons ChangePage:True>buttons}"
+		+ " doodadBook{ChangePage:False>buttons ChangePage:True>buttons}";
+
 	// Each view's panels, texts and buttons: a lower-case name is the object of that field, {} holds
 	// what lies under it, >list also adds it to a list field; an upper-case Method[:args][#dataField]
 	// is a button (field=Method puts it in that field, args a..b make one for each); +Type is a part.
@@ -178,9 +181,8 @@ PrimaryMatMetallic f 0 1";
 			extraExtraPotColorPanel{SetPlantPotColor:11#potColor>extraPotColors}}
 			doodadEditPanel{SetPlantPotColor:0..4#color LightSourceDoodad.SetOn:True LightSourceDoodad.SetOn:False}"),
 		(typeof(ShopView), true, true, @"Hide showPlantButton=SetShowMode:0 showFurnitureButton=SetShowMode:1 showDoodadButton=SetShowMode:2
-			SwitchToInventory SwitchToSettings plantBook furnitureBook doodadBook selectedObjectDetails{descriptionText}"),
-		(typeof(InventoryView), true, true, @"Hide SetShowMode:0..2 SwitchToShop SwitchToSettings plantBook furnitureBook doodadBook
-			selectedObjectDetails{TryRecycleSelectedItem}"),
+			SwitchToInventory SwitchToSettings selectedObjectDetails{descriptionText}" + books),
+		(typeof(InventoryView), true, true, "Hide SetShowMode:0..2 SwitchToShop SwitchToSettings selectedObjectDetails{TryRecycleSelectedItem}" + books),
 		(typeof(SettingsView), true, true, @"Hide SwitchToShop SwitchToInventory watermarkToggle plantTagToggle volumeSlider
 			SetWindowSize:-1 windowSizeLabel SetWindowSize:1 TryResetGame >desktopOnlySettings{fullScreenToggle TryLoadFromFile SaveToFile}
 			>browserOnlySettings{DownloadSave}"),
@@ -315,6 +317,7 @@ PrimaryMatMetallic f 0 1";
 		button.AddComponent<Button>();
 		inventory.buttonPrefab = button.AddComponent<InventoryItemButton>();
 		samples = Obj("FileSamples", ui.transform);
+		Part(samples, typeof(Canvas));
 		foreach (string s in "OpenFileText OpenFileTextMultiple OpenFileImage SaveFileText SaveFileImage".Split(' '))
 			Obj("CanvasSample" + s + ".OnClick", samples.transform).AddComponent(game.GetType("CanvasSample" + s));
 
@@ -470,6 +473,7 @@ PrimaryMatMetallic f 0 1";
 		if (f is LightSourceDoodad l)
 		{
 			GameObject light = Obj("light", go.transform, 0, -1, 0, Constants.LIGHT_LAYER);
+			light.AddComponent<MeshRenderer>();
 			light.AddComponent<LightSource>().lightAmount = LightSource.LightAmount.high;
 			light.AddComponent<BoxCollider>().size = new Vector3(4, 4, 2);
 			l.lightSources = new[] { light };
@@ -554,21 +558,33 @@ PrimaryMatMetallic f 0 1";
 		return s;
 	}
 
-	// Builds a view's panels, texts and buttons from its spec (see views).
+	// Builds a view's panels, texts and buttons from its spec (see views); inside the braces of a
+	// field holding one of the game's parts, names are that part's fields.
 	static void Ui(Component owner, string spec)
 	{
-		var parents = new Stack<GameObject>();
-		parents.Push(owner.gameObject);
+		var parents = new Stack<(GameObject go, Component owner)>();
+		parents.Push((owner.gameObject, owner));
 		var made = new List<GameObject>();
+		Component part = null;
 		foreach (Match m in Regex.Matches(spec, @"[{}]|[^\s{}]+"))
 		{
-			if (m.Value == "{") { parents.Push(made[0]); continue; }
+			if (m.Value == "{") { parents.Push((made[0], part ?? owner)); continue; }
 			if (m.Value == "}") { parents.Pop(); continue; }
+			(GameObject parent, Component o) = parents.Peek();
+			owner = o;
 			string[] s = m.Value.Split('>');
 			string tok = s[0];
 			made = new List<GameObject>();
-			if (tok.StartsWith("+")) made.Add(Part(Obj(tok.Substring(1), parents.Peek().transform), game.GetType(tok.Substring(1))).gameObject);
-			else if (tok == "" || char.IsLower(tok[0]) && !tok.Contains('=')) made.Add(FieldObject(owner, tok, parents.Peek()));
+			part = null;
+			if (tok.StartsWith("+")) made.Add(Part(Obj(tok.Substring(1), parent.transform), game.GetType(tok.Substring(1))).gameObject);
+			else if (tok == "" || char.IsLower(tok[0]) && !tok.Contains('='))
+			{
+				FieldInfo f = owner.GetType().GetField(tok);
+				object v = tok == "" ? Obj("Panel", parent.transform) : f.GetValue(owner) ?? Blank(f.FieldType, tok, parent);
+				f?.SetValue(owner, v);
+				part = v is Component c && c.GetType().Assembly == game ? c : null;
+				made.Add(v as GameObject ?? ((Component)v).gameObject);
+			}
 			else
 			{
 				string[] fa = tok.Split('='), ld = fa.Last().Split('#'), la = ld[0].Split(':');
@@ -576,7 +592,7 @@ PrimaryMatMetallic f 0 1";
 				foreach (string arg in la.Length < 2 ? new string[] { null } : !la[1].Contains("..") ? new[] { la[1] }
 					: Enumerable.Range(int.Parse(la[1].Split("..")[0]), int.Parse(la[1].Split("..")[1]) - int.Parse(la[1].Split("..")[0]) + 1).Select(i => i.ToString()))
 				{
-					GameObject go = Obj(arg == null ? label : label + " " + arg, parents.Peek().transform);
+					GameObject go = Obj(arg == null ? label : label + " " + arg, parent.transform);
 					go.AddComponent<Button>();
 					Part(go, typeof(GlowingButton));
 					if (ld.Length > 1)
@@ -598,15 +614,6 @@ PrimaryMatMetallic f 0 1";
 					list.Add(e == typeof(GameObject) ? go : go.GetComponent(e));
 				}
 		}
-	}
-
-	static GameObject FieldObject(Component owner, string name, GameObject parent)
-	{
-		if (name == "") return Obj("Panel", parent.transform);
-		FieldInfo f = owner.GetType().GetField(name);
-		object v = f.GetValue(owner) ?? Blank(f.FieldType, name, parent);
-		f.SetValue(owner, v);
-		return v as GameObject ?? ((Component)v).gameObject;
 	}
 
 	static void SetField(Component owner, string name, GameObject go)

@@ -1044,7 +1044,7 @@ public class PlantAndPot : Placeable
 
 	void OnDestroy()
 	{
-		Destroy(plantTag);
+		if (plantTag != null) Destroy(plantTag.gameObject);
 	}
 
 	public void ActivateTag(bool val)

@@ -63,11 +63,11 @@ namespace UnityEngine
 		}
 		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
+		// The object asked is always searched, as a prefab is; below it, inactive children only when all.
 		void Collect<T>(List<T> list, bool all)
 		{
-			if (!all && !activeH) return;
 			foreach (Component c in components) if (c is T t) list.Add(t);
-			foreach (Transform child in transform.children) child.gameObject.Collect(list, all);
+			foreach (Transform child in transform.children) if (all || child.gameObject.activeSelf) child.gameObject.Collect(list, all);
 		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
