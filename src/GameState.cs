@@ -287,9 +287,7 @@ public class GameState
 				{ "static", "True" }
 			})
 		};
-		// The shared static bathroom records are added by reference, so changing them changes the
-		// templates.
-		furnitureData.AddRange(bathroomStaticFurniture);
+		furnitureData.AddRange(GetBathroomStaticFurniture());
 		plantData = new List<PlantAndPotData>();
 		doodadData = new List<DoodadData>();
 		tutorialData = new List<TutorialData>
@@ -305,7 +303,7 @@ public class GameState
 				{ "currentSegmentActive", "False" }
 			})
 		};
-		tutorialData.AddRange(bathroomTutorialData);
+		tutorialData.AddRange(bathroomTutorialData.Select((TutorialData x) => new TutorialData(x.type, x.id, new Dictionary<string, string>(x.data))));
 	}
 
 	public void AddLeaves(int count)
@@ -355,6 +353,6 @@ public class GameState
 
 	public static List<FurnitureData> GetBathroomStaticFurniture()
 	{
-		return bathroomStaticFurniture;
+		return bathroomStaticFurniture.Select((FurnitureData x) => new FurnitureData(x.type, x.subType, x.id, x.shopItemID, x.data)).ToList();
 	}
 }

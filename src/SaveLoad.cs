@@ -209,7 +209,7 @@ public class SaveLoad : MonoBehaviour
         if (Application.platform != RuntimePlatform.WebGLPlayer)
         {
             Vector2Int res = SettingsView.resolutions[gameState.generalData.resolution];
-            Screen.SetResolution(res.x, res.y, false);
+            Screen.SetResolution(res.x, res.y, gameState.generalData.fullScreen);
         }
     }
 
@@ -271,7 +271,7 @@ public class SaveLoad : MonoBehaviour
             Debug.Log("ADDING BATHROOM STATIC OBJECTS");
             gameState.furnitureData.AddRange(GameState.GetBathroomStaticFurniture());
             Debug.Log("ADDING BATHROOM TUTORIALS");
-            gameState.tutorialData.AddRange(GameState.bathroomTutorialData);
+            gameState.tutorialData.AddRange(GameState.bathroomTutorialData.Select(x => new TutorialData(x.type, x.id, new Dictionary<string, string>(x.data))));
         }
     }
 
