@@ -75,6 +75,7 @@ public class LightSourceDoodad : Doodad
         doodadData.on = val;
         SaveLoad.Save();
         SetLights(val);
+        PlantAndPot.RecalculateLight();
     }
 
 }
