@@ -935,7 +935,7 @@ public class PlantAndPot : Placeable
 		plantAndPotData.growthStage = GrowthStageCount() + 1;
 		plantAndPotData.growthStageProgress = 1;
 
-		plant.Generate(1, 1);
+		plant.Generate(1, 1, true);
 		ResetCameraAndStatusButtonVariables();
 	}
 
