@@ -276,7 +276,7 @@ public class Weather : MonoBehaviour
    {
       System.DateTime t = System.DateTime.Now;
       // The seed is built only from the year, day of month and hour.
-      System.Random rnd = new System.Random(string.Concat(t.Year, t.Day, t.Hour).GetHashCode());
+      System.Random rnd = new System.Random(int.Parse(string.Concat(t.Year, t.Day, t.Hour)));
 
       // Weather can change every 15 seconds.
       int numSections = (int)((60f /15f)*60f);
