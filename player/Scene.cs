@@ -196,7 +196,7 @@ PrimaryMatMetallic f 0 1";
 		collectAllPrizesButton>stuffToHide{CollectAllPrizes} waterAllButton>stuffToHide{WaterAllPlants}
 		portraitModeButton>stuffToHide{TogglePortraitMode} changeRoomButton>stuffToHide{ChangeRoomView.NextRoom} watermark>stuffToHide
 		takePictureButton{DownloadScreenshot} backPortraitModeButton{TogglePortraitMode}
-		portraitModeLeftbutton{PlaceableView.NextOrPrevPlaceable:False} portraitModeRightButton{PlaceableView.NextOrPrevPlaceable:True}";
+		portraitModeLeftbutton{PlaceableView.NextOrPrevPlaceable:False} portraitModeRightButton{PlaceableView.NextOrPrevPlaceable:True} >cameraCorners";
 
 	// The UI change events the inspector wires to handlers.
 	static readonly string[] events =
@@ -454,7 +454,7 @@ PrimaryMatMetallic f 0 1";
 
 	static void Prefab(PrefabHelper ph, string[] r, GameObject art)
 	{
-		bool doodad = r.Length < 4;
+		bool doodad = r.Length < 5;
 		GameObject go = Obj(r[2], holder.transform, 0, 0, 0, doodad ? Constants.DOODAD_LAYER : Constants.FURNITURE_LAYER);
 		go.AddComponent<ClickDetector3D>();
 		Box(go, doodad ? 0.6f : 1.6f, 1, 1);
@@ -467,7 +467,8 @@ PrimaryMatMetallic f 0 1";
 			fu.movementType = r[3] == "h" ? Anchor.movementTypes.furnitureHorizontal : Anchor.movementTypes.furnitureVertical;
 			fu.plantAnchors = PlantAnchors(fu, int.Parse(r[4]), 1);
 		}
-		if (f is Doodad d) d.title = title;
+		f.meshRenderers = new List<MeshRenderer> { go.AddComponent<MeshRenderer>() };
+		if (f is Doodad d) (d.title, d.colorRenderers) = (title, f.meshRenderers);
 		if (f is Minifridge m) (m.coldAnchor = m.plantAnchors[0]).isCold = true;
 		if (f is ArtFurniture a) a.artPrefab = art;
 		if (f is LightSourceDoodad l)
