@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class SettingsTests : GameTest
+{
+	static float MasterVolume()
+	{
+		Object.FindObjectOfType<MasterAudio>().masterGroup.audioMixer.GetFloat("MasterVolume", out float db);
+		return db;
+	}
+
+	// J19: watermark, plant tags, full screen, volume and window size are saved and applied, and
+	// applied again after a restart.
+	[Fact]
+	public void SettingsAreSavedAndApplied()
+	{
+		Run("click 500 500", "press HUD.OpenMenu", "press ShopItemButton[0].Select", "press ShopItemButton[0].Select", "press ConfirmationView.Confirm");
+		string plant = At("plant anchor");
+		Run("click " + plant, "click " + plant);
+		Assert.True(PlantAndPot.AllPlantAndPots().Single().plantTag.text.enabled);
+		Run("press HUD.OpenMenu", "press ShopView.SwitchToSettings");
+		Assert.Contains("\"Med\"", screen);
+		Run("set SettingsView.watermarkToggle false", "set SettingsView.plantTagToggle false", "set SettingsView.fullScreenToggle true",
+			"set SettingsView.fullScreenToggle false", "set SettingsView.volumeSlider 0.25", "press SettingsView.SetWindowSize -1", "press SettingsView.SetWindowSize -1");
+		Assert.Contains("\"Tiny\"", screen);
+		GeneralData saved = Saved().generalData;
+		Assert.Equal((false, false, false, 0.25f), (saved.showWatermark, saved.showPlantTags, saved.fullScreen, saved.sfxVolume));
+		void Applied()
+		{
+			Assert.False(PlantAndPot.AllPlantAndPots().Single().plantTag.text.enabled);
+			Assert.False(HUD.hUD.cameraCorners.Single().activeSelf);
+			Assert.Equal((960, 540), (Screen.width, Screen.height));
+			Assert.InRange(MasterVolume(), 20 * Mathf.Log10(0.25f) - 0.05f, 20 * Mathf.Log10(0.25f) + 0.05f);
+			Assert.Equal((false, false, false), (General.showWatermark, General.showPlantTags, General.fullScreen));
+		}
+		Run("press SettingsView.Hide", "press HUD.TogglePortraitMode");
+		Applied();
+		Restart();
+		Run("click 500 500");
+		Run("click " + At("Garden Plant"), "press HUD.TogglePortraitMode");
+		Applied();
+	}
+
+	// Reset asks first: denied it keeps the game, confirmed it starts a new one in the living room,
+	// even from the bathroom.
+	[Fact]
+	public void ResetStartsOver()
+	{
+		Run("click 500 500", "type needcash", "press HUD.OpenMenu", "press ShopView.SetShowMode 1", "press ShopItemButton[14].Select",
+			"press ShopItemButton[14].Select", "press ConfirmationView.Confirm", "press ConfirmationView.Deny", "press ChangeRoomView.SwitchToRoom 1",
+			"press HUD.OpenMenu", "press ShopView.SwitchToSettings", "press SettingsView.TryResetGame");
+		Assert.Contains("Erase all save data?", screen);
+		Run("press ConfirmationView.Deny");
+		Assert.Equal((504, 950, 1), (General.leaves, General.blossoms, RoomControl.currentRoom.id));
+		Run("press SettingsView.TryResetGame", "press ConfirmationView.Confirm");
+		Assert.Equal((4, 0, 0, false), (General.leaves, General.blossoms, RoomControl.currentRoom.id, RoomControl.RoomUnlocked(1)));
+		Assert.Contains("\"Window\" #2 at", screen);
+		Assert.DoesNotContain("\"Window\" #-10 at", screen);
+		Assert.False(SettingsView.settingsView.IsOpen());
+		Assert.Equal(4, Saved().generalData.leaves);
+		Run("type needcash");
+		Assert.Equal(504, General.leaves);
+	}
+
+	// A save written to the Desktop (numbered when the name is taken) loads back from the path the
+	// file panel is given, replacing the game and its save; a cancelled panel changes nothing.
+	[Fact]
+	public void SaveToFileAndLoadFromFile()
+	{
+		string desktop = Path.Combine(dir, "home", "Desktop"), file = Path.Combine(desktop, "plantdaddy.savegame");
+		Run("click 500 500", "type needcash", "press HUD.OpenMenu", "press ShopView.SwitchToSettings", "press SettingsView.SaveToFile");
+		Assert.Contains("Saved your game to " + file, screen);
+		Run("press ConfirmationView.Deny", "press SettingsView.SaveToFile", "press ConfirmationView.Deny");
+		Assert.True(File.Exists(Path.Combine(desktop, "plantdaddy-1.savegame")));
+		Run("press SettingsView.TryResetGame", "press ConfirmationView.Confirm", "press HUD.OpenMenu");
+		Console.SetIn(new StringReader("\n"));
+		Run("press SettingsView.TryLoadFromFile", "press ConfirmationView.Confirm");
+		Assert.Equal(4, General.leaves);
+		Assert.True(SettingsView.settingsView.IsOpen());
+		Console.SetIn(new StringReader(file + "\n"));
+		Run("press SettingsView.TryLoadFromFile", "press ConfirmationView.Confirm");
+		Assert.Equal(504, General.leaves);
+		Assert.False(SettingsView.settingsView.IsOpen());
+		Restart();
+		Assert.Equal(504, General.leaves);
+	}
+
+	// On a desktop only the desktop settings show; the browser download hands the save to RunJS.
+	[Fact]
+	public void DownloadSaveThroughTheBrowser()
+	{
+		Run("click 500 500", "type needcash", "press HUD.OpenMenu", "press ShopView.SwitchToSettings");
+		Assert.True(SettingsView.settingsView.desktopOnlySettings.Single().activeSelf);
+		Assert.False(SettingsView.settingsView.browserOnlySettings.Single().activeSelf);
+		string cwd = Environment.CurrentDirectory;
+		Environment.CurrentDirectory = dir;
+		try { Run("press SettingsView.DownloadSave"); }
+		finally { Environment.CurrentDirectory = cwd; }
+		using FileStream f = File.OpenRead(Path.Combine(dir, "plantdaddy.savegame"));
+		Assert.Equal(504, ((GameState)new BinaryFormatter().Deserialize(f)).generalData.leaves);
+	}
+
+	// A save from before the plant tag and full screen settings reads them as on; a volume above
+	// one or unreadable reads as one half.
+	[Fact]
+	public void MissingOrBadSettingsReadAsDefaults()
+	{
+		foreach (string volume in new[] { "7", "loud" })
+		{
+			Restart(g => { g.generalData.data.Remove("showPlantTags"); g.generalData.data.Remove("fullScreen"); g.generalData.data["sfxVolume"] = volume; });
+			Run("click 500 500", "press HUD.OpenMenu", "press ShopView.SwitchToSettings");
+			Assert.Contains("plantTagToggle=True volumeSlider=0.5", screen);
+			Assert.True(General.fullScreen);
+		}
+	}
+}
