@@ -48,9 +48,15 @@ public class RoomControl : MonoBehaviour
         SaveLoad.gameState.LoadRoom(id);
     }
 
+    /// <summary>
+    /// The room already shown stays as it is.
+    /// </summary>
     public void SwitchToRoom(int id)
     {
-        LoadARoom(id, true);
+        if (currentRoom.id != id)
+        {
+            LoadARoom(id, true);
+        }
         FocusController.ChangeViewToFocusOn(null);
     }
 

@@ -49,7 +49,7 @@ public class RoomTests : GameTest
 	}
 
 	// Items keep the room they were set down in: a restart opens the room last shown with its items,
-	// the other room's items stay saved but unloaded, and a new game's bathroom starts with the shower off.
+	// the other room's items stay saved but unloaded, and a reset's new game has none of them and its bathroom's shower off.
 	[Fact]
 	public void ItemsStayInTheirRoom()
 	{
@@ -71,6 +71,7 @@ public class RoomTests : GameTest
 
 		Run("press HUD.OpenMenu", "press ShopView.SwitchToSettings", "press SettingsView.TryResetGame", "press ConfirmationView.Confirm");
 		Assert.False(Record(-12).visualBoolZero);
-		Assert.DoesNotContain(SaveLoad.gameState.furnitureData, f => f.id == 5);
+		Assert.DoesNotContain(SaveLoad.gameState.furnitureData, f => f.id == 3 || f.id == 5);
+		Assert.DoesNotContain("Cardboard Box", screen);
 	}
 }

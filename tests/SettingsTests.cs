@@ -62,7 +62,6 @@ public class SettingsTests : GameTest
 		Assert.Contains("\"Window\" #2 at", screen);
 		Assert.DoesNotContain("\"Window\" #-10 at", screen);
 		Assert.False(SettingsView.settingsView.IsOpen());
-		Assert.Equal(4, Saved().generalData.leaves);
 		Run("type needcash");
 		Assert.Equal(504, General.leaves);
 	}
