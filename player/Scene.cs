@@ -226,6 +226,8 @@ PrimaryMatMetallic f 0 1";
 		PrefabHelper ph = sys.AddComponent<PrefabHelper>();
 		foreach (string t in "QuestControl CheatManager PDTime Weather Inventory RoomLight CopyPasteControl RunJS TutorialControl MasterAudio AmbientAudio".Split(' '))
 			sys.AddComponent(game.GetType(t));
+		Weather weather = sys.GetComponent<Weather>();
+		(weather.sunnySkyColor, weather.rainySkyColor, weather.sunnyLightColor, weather.rainyLightColor) = (new Color(0.5f, 0.8f, 1), Color.gray, Color.white, Color.gray);
 		RoomControl rooms = sys.AddComponent<RoomControl>();
 		rooms.rooms = new List<Room>();
 		ShopItems shopItems = sys.AddComponent<ShopItems>();

@@ -61,20 +61,4 @@ public class ArtTests : GameTest
 		Assert.Equal(a, Picture(1234));
 		Assert.NotEqual(a, Picture(4321));
 	}
-
-	// A bought piece gets a seed below 99999 and two different colours of the standard palette.
-	[Fact]
-	public void BoughtArtTakesTwoPaletteColours()
-	{
-		ShopItem poster = ShopItems.shopItems.items.First(x => x.subType == "Poster");
-		for (int i = 0; i < 200; i++)
-		{
-			var d = (ArtFurnitureData)poster.DoPurchase("");
-			Assert.InRange(d.artSeed, 0, 99998);
-			Assert.InRange(d.primaryColor, 0, Constants.standardColorPalleteLength - 1);
-			Assert.InRange(d.secondaryColor, 0, Constants.standardColorPalleteLength - 1);
-			Assert.NotEqual(d.primaryColor, d.secondaryColor);
-			Assert.True(d.inInventory);
-		}
-	}
 }

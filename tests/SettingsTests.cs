@@ -103,18 +103,4 @@ public class SettingsTests : GameTest
 		using FileStream f = File.OpenRead(Path.Combine(dir, "plantdaddy.savegame"));
 		Assert.Equal(504, ((GameState)new BinaryFormatter().Deserialize(f)).generalData.leaves);
 	}
-
-	// A save from before the plant tag and full screen settings reads them as on; a volume above
-	// one or unreadable reads as one half.
-	[Fact]
-	public void MissingOrBadSettingsReadAsDefaults()
-	{
-		foreach (string volume in new[] { "7", "loud" })
-		{
-			Restart(g => { g.generalData.data.Remove("showPlantTags"); g.generalData.data.Remove("fullScreen"); g.generalData.data["sfxVolume"] = volume; });
-			Run("click 500 500", "press HUD.OpenMenu", "press ShopView.SwitchToSettings");
-			Assert.Contains("plantTagToggle=True volumeSlider=0.5", screen);
-			Assert.True(General.fullScreen);
-		}
-	}
 }

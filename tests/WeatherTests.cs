@@ -25,20 +25,19 @@ public class WeatherTests : GameTest
 	{
 		Weather w = Weather.weather;
 		AmbientAudio ambient = Object.FindObjectOfType<AmbientAudio>();
-		(w.sunnySkyColor, w.rainySkyColor, w.sunnyLightColor, w.rainyLightColor) = (Color.white, Color.clear, Color.white, Color.gray);
 		Run("click 500 500", "type developer", "type sun", "wait 6");
 		Assert.Equal(Weather.WeatherTypes.sunny, Weather.weatherType);
-		Assert.True(w.lightSource.color == Color.white);
+		Assert.True(w.lightSource.color == w.sunnyLightColor);
 		Assert.False(ambient.rainAudio.isPlaying);
 		Run("type rain", "wait 1");
 		Assert.Equal(Weather.WeatherTypes.rain, Weather.weatherType);
 		Near(0.5f, Weather.weatherTypeLerp);
-		Assert.True(w.lightSource.color == Color.Lerp(Color.white, Color.gray, Weather.weatherTypeLerp));
-		Assert.True(w.skyRenderer.sharedMaterial.GetColor("_Color") == Color.Lerp(Color.white, Color.clear, Weather.weatherTypeLerp));
+		Assert.True(w.lightSource.color == Color.Lerp(w.sunnyLightColor, w.rainyLightColor, Weather.weatherTypeLerp));
+		Assert.True(w.skyRenderer.sharedMaterial.GetColor("_Color") == Color.Lerp(w.sunnySkyColor, w.rainySkyColor, Weather.weatherTypeLerp));
 		Assert.True(ambient.rainAudio.isPlaying);
 		Near(0.5f, ambient.rainAudio.volume);
 		Run("wait 4");
-		Assert.True(w.lightSource.color == Color.gray);
+		Assert.True(w.lightSource.color == w.rainyLightColor);
 		Near(1, ambient.rainAudio.volume);
 		Near(1, w.GetRainLerp());
 
