@@ -303,7 +303,7 @@ public class GameState
 				{ "currentSegmentActive", "False" }
 			})
 		};
-		tutorialData.AddRange(bathroomTutorialData.Select((TutorialData x) => new TutorialData(x.type, x.id, new Dictionary<string, string>(x.data))));
+		tutorialData.AddRange(GetBathroomTutorialData());
 	}
 
 	public void AddLeaves(int count)
@@ -354,5 +354,10 @@ public class GameState
 	public static List<FurnitureData> GetBathroomStaticFurniture()
 	{
 		return bathroomStaticFurniture.Select((FurnitureData x) => new FurnitureData(x.type, x.subType, x.id, x.shopItemID, new Dictionary<string, string>(x.data))).ToList();
+	}
+
+	public static List<TutorialData> GetBathroomTutorialData()
+	{
+		return bathroomTutorialData.Select((TutorialData x) => new TutorialData(x.type, x.id, new Dictionary<string, string>(x.data))).ToList();
 	}
 }

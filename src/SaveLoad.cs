@@ -271,7 +271,7 @@ public class SaveLoad : MonoBehaviour
             Debug.Log("ADDING BATHROOM STATIC OBJECTS");
             gameState.furnitureData.AddRange(GameState.GetBathroomStaticFurniture());
             Debug.Log("ADDING BATHROOM TUTORIALS");
-            gameState.tutorialData.AddRange(GameState.bathroomTutorialData.Select(x => new TutorialData(x.type, x.id, new Dictionary<string, string>(x.data))));
+            gameState.tutorialData.AddRange(GameState.GetBathroomTutorialData());
         }
     }
 
