@@ -7,8 +7,7 @@ using UnityEngine;
 /// </summary>
 public class BezierSpline : MonoBehaviour
 {
-    [SerializeField]
-    private Vector3[] points = new Vector3[4];
+    public Vector3[] points = new Vector3[4];
 
     public int ControlPointCount
     {

@@ -353,7 +353,7 @@ public class GameState
 
 	public static List<FurnitureData> GetBathroomStaticFurniture()
 	{
-		return bathroomStaticFurniture.Select((FurnitureData x) => new FurnitureData(x.type, x.subType, x.id, x.shopItemID, new Dictionary<string, string>(x.data))).ToList();
+		return bathroomStaticFurniture.Select((FurnitureData x) => new FurnitureData(x.type, x.subType, x.id, x.shopItemID, x.data)).ToList();
 	}
 
 	public static List<TutorialData> GetBathroomTutorialData()

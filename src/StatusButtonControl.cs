@@ -29,8 +29,15 @@ public class StatusButtonControl : MonoBehaviour
     public List<Sprite> statusIcons;
     public List<StatusButton> allButtons = new List<StatusButton>();
 
-    public bool thereArePrizes => PlantAndPot.AllPlantAndPots().Any(x => x.prizeAvailable);
-    public bool thereAreWater => PlantAndPot.AllPlantAndPots().Any(x => x.NeedsWatering());
+    public bool thereArePrizes
+    {
+        get { return PlantAndPot.AllPlantAndPots().Any(x => x.prizeAvailable); }
+    }
+
+    public bool thereAreWater
+    {
+        get { return PlantAndPot.AllPlantAndPots().Any(x => x.NeedsWatering()); }
+    }
 
     void Update()
     {

@@ -1,6 +1,5 @@
 // Stands in for UnityEngine's Application, Time, Screen and Debug.
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 
@@ -30,11 +29,9 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static double now;
-		static readonly Stopwatch clock = Stopwatch.StartNew();
 		public static float time => (float)now;
 		public static float deltaTime { get; internal set; }
 		public static int frameCount { get; internal set; }
-		public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
 	}
 
 	public struct Resolution
@@ -55,7 +52,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.Error.WriteLine(message);
-		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
 		public static void LogException(Exception e) => Console.Error.WriteLine(e);
 	}

@@ -10,10 +10,7 @@ namespace UnityEngine
 
 		public bool orthographic = true;
 		public float orthographicSize = 5;
-		public float fieldOfView = 60;
 		public float nearClipPlane = 0.3f;
-		public float depth;
-		public int cullingMask = -1;
 		public RenderTexture targetTexture;
 
 		public static Camera main
@@ -45,6 +42,5 @@ namespace UnityEngine
 		public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z);
 		public Vector3 ScreenToWorldPoint(Vector3 p) => FromViewport(ScreenToViewportPoint(p), p.z);
 		public Ray ViewportPointToRay(Vector3 v) => new Ray(FromViewport(v, nearClipPlane), transform.forward);
-		public Ray ScreenPointToRay(Vector3 p) => ViewportPointToRay(ScreenToViewportPoint(p));
 	}
 }

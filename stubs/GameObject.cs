@@ -84,8 +84,6 @@ namespace UnityEngine
 			return default;
 		}
 
-		public bool CompareTag(string t) => tag == t;
-
 		public void SetActive(bool value)
 		{
 			if (activeSelf == value) return;

@@ -13,9 +13,7 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent { get => parentT; set => SetParent(value); }
-		public Transform root => parentT == null ? this : parentT.root;
 		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		public void SetParent(Transform p, bool worldPositionStays = true)
