@@ -49,6 +49,7 @@ public class SettingsView : View
         HUD.lastOpenedPopup = this;
         watermarkToggle.isOn = SaveLoad.gameState.generalData.showWatermark;
         plantTagToggle.isOn = SaveLoad.gameState.generalData.showPlantTags;
+        fullScreenToggle.isOn = SaveLoad.gameState.generalData.fullScreen;
         volumeSlider.value = SaveLoad.gameState.generalData.sfxVolume;
 
         if (Application.platform == RuntimePlatform.WebGLPlayer)
@@ -74,6 +75,7 @@ public class SettingsView : View
     {
         FocusController.ChangeViewToFocusOn(null);
         SaveLoad.Load(true);
+        SaveLoad.saveLoad.LoadSettings();
         RoomControl.roomController.SwitchToRoom(0);
         FocusController.ChangeViewToFocusOn(null);
         Hide();
@@ -99,6 +101,7 @@ public class SettingsView : View
 
             FocusController.ChangeViewToFocusOn(null);
             SaveLoad.Load(false);
+            SaveLoad.saveLoad.LoadSettings();
             RoomControl.roomController.SwitchToRoom(0);
             FocusController.ChangeViewToFocusOn(null);
             Hide();

@@ -68,6 +68,7 @@ public class ShopItem
                 PlantAndPotData plantData = new PlantAndPotData(type, subType, newID, id, PlantAndPotData.NewGenericPlantAndPotData());
                 plantData.roomID = RoomControl.currentRoom.id;
                 plantData.plantSeed = seed == "" ? Random.Range(0, 1000) : int.Parse(seed);
+                plantData.growthStageLastCheckTime = System.DateTime.Now;
                 SaveLoad.gameState.plantData.Add(plantData);
                 return plantData;
             case "ArtFurniture":

@@ -8,7 +8,7 @@ namespace UnityEngine
 	public class WWW : CustomYieldInstruction
 	{
 		public byte[] bytes;
-		public string text, error;
+		public string text = "", error;
 		public override bool keepWaiting => false;
 
 		public WWW(string url)
