@@ -90,17 +90,24 @@ public static class Player
 		return all[i];
 	}
 
+	// The parts of the screen: each open view, the HUD, the status buttons, the file samples, the focused object.
+	static IEnumerable<(string name, GameObject root, bool always)> Parts()
+	{
+		foreach (View v in View.AllViews().ToList())
+			if (v.IsOpen() && v.gameObject.activeInHierarchy && v.canvas.enabled) yield return (v.GetType().Name, v.gameObject, true);
+		yield return ("HUD", HUD.hUD.gameObject, true);
+		yield return ("status", StatusButtonControl.statusButtonControl.canvas.gameObject, false);
+		yield return ("samples", Scene.samples, true);
+		if (FocusController.viewFocus != null) yield return ("focused", FocusController.viewFocus.gameObject, false);
+	}
+
+	static Selectable[] Controls() => Parts().SelectMany(p => p.root.GetComponentsInChildren<Selectable>()).ToArray();
+
+	// The button the screen shows as [T.M ARG] or [T[i].M]: a click calls what the scene wires to it.
 	static void Press(string rest)
 	{
-		string[] p = rest.Split(' ', 2);
-		Component c = Target(p[0], out string name);
-		string arg = p.Length > 1 ? p[1] : null;
-		MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-			.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == (arg == null ? 0 : 1)) ?? throw new Exception("no such method: " + p[0]);
-		Type t = arg == null ? null : m.GetParameters()[0].ParameterType;
-		object value = t == null ? null : t.IsSubclassOf(typeof(Component)) ? Actives(t)[int.Parse(arg)]
-			: t.IsEnum ? Enum.Parse(t, arg, true) : Convert.ChangeType(arg, t, CultureInfo.InvariantCulture);
-		m.Invoke(c, arg == null ? null : new[] { value });
+		Button b = Controls().OfType<Button>().FirstOrDefault(x => x.enabled && string.Equals(Label(x, out _), rest, StringComparison.OrdinalIgnoreCase));
+		(b ?? throw new Exception("no button on screen: " + rest)).onClick.Invoke();
 	}
 
 	static void Set(string rest)
@@ -109,7 +116,7 @@ public static class Player
 		Component c = Target(p[0], out string name);
 		string v = p.Length > 1 ? p[1] : "";
 		object widget = c.GetType().GetField(name)?.GetValue(c) ?? throw new Exception("no such field: " + p[0]);
-		if (!((Component)widget).gameObject.activeInHierarchy) throw new Exception(p[0] + " is hidden");
+		if (!Controls().Contains(widget)) throw new Exception(p[0] + " is not on screen");
 		switch (widget)
 		{
 			case Slider s: s.value = float.Parse(v, CultureInfo.InvariantCulture); break;
@@ -125,11 +132,14 @@ public static class Player
 		Focusable carried = Furniture.pickedUpFurniture != null ? Furniture.pickedUpFurniture : Placeable.pickedUpPlaceable != null ? Placeable.pickedUpPlaceable : null;
 		sb.AppendLine($"leaves {hud.leafCount.text.text}  blossoms {hud.blossomCount.text.text}  screen {UnityEngine.Screen.width}x{UnityEngine.Screen.height}");
 		sb.AppendLine($"focus {Name(FocusController.viewFocus)}  carried {Name(carried)}");
-		foreach (View v in View.AllViews().ToList()) if (v.IsOpen() && v.gameObject.activeInHierarchy) Section(sb, v.GetType().Name, v.gameObject, true);
-		Section(sb, "HUD", hud.gameObject, true);
-		Section(sb, "status", StatusButtonControl.statusButtonControl.canvas.gameObject, false);
-		Section(sb, "samples", Scene.samples, true);
-		if (FocusController.viewFocus != null) Section(sb, "focused", FocusController.viewFocus.gameObject, false);
+		Weather w = Weather.weather;
+		AmbientAudio ambient = UnityEngine.Object.FindObjectOfType<AmbientAudio>();
+		ambient.outdoorsGroup.audioMixer.GetFloat("OutsideVolume", out float outside);
+		UnityEngine.Object.FindObjectOfType<MasterAudio>().masterGroup.audioMixer.GetFloat("MasterVolume", out float master);
+		sb.AppendLine($"weather {Weather.weatherType} {Weather.weatherTypeLerp:F2}  rain {w.GetRainLerp():F2}  wind {w.windMag:F2} outside {w.outsideWindMag:F2}"
+			+ $"  rain sound {(ambient.rainAudio.isPlaying ? ambient.rainAudio.volume : 0):F2}  volume outside {outside:F1} dB master {master:F1} dB");
+		if (GUIUtility.systemCopyBuffer != "") sb.AppendLine("clipboard " + GUIUtility.systemCopyBuffer);
+		foreach (var (name, root, always) in Parts()) Section(sb, name, root, always);
 		foreach (Focusable f in Focusable.All().ToList())
 		{
 			if (!f.gameObject.activeInHierarchy || f is Anchor a && (a.occupied || (a.movementType == Anchor.movementTypes.plant
@@ -173,7 +183,7 @@ public static class Player
 				Slider l => $"{l.name}={l.value}",
 				Toggle g => $"{g.name}={g.isOn}",
 				TMP_InputField f => $"{f.name}=\"{f.text}\"",
-				_ => "[" + string.Join(" ", new[] { Label(s) }.Concat(s.GetComponentsInChildren<Graphic>().Select(Text).Where(t => t != ""))) + "]",
+				_ => "[" + string.Join(" ", new[] { Label(s, out string state) + state }.Concat(s.GetComponentsInChildren<Graphic>().Select(Text).Where(t => t != ""))) + "]",
 			});
 		if (always || parts.Count > 0) sb.AppendLine($"{name}: {string.Join(" ", parts)}");
 	}
@@ -181,17 +191,22 @@ public static class Player
 	static string Text(Graphic g)
 	{
 		string s = g is TMP_Text t ? t.text : g is Text x ? x.text : "";
+		if (g is RawImage { texture: Texture2D i }) return $"image {i.width}x{i.height}";
 		return g.enabled && s != "" ? "\"" + s.Replace("\n", "\\n") + "\"" : "";
 	}
 
-	static string Label(Selectable b)
+	// A button's name as press takes it; state is what the screen adds: selected, disabled, or a status.
+	static string Label(Selectable b, out string state)
 	{
 		GlowingButton g = b.GetComponent<GlowingButton>();
-		string state = g == null ? "" : g.disabled ? " (disabled)" : g.selected ? " *" : "";
+		state = g == null ? "" : g.disabled ? " (disabled)" : g.selected ? " *" : "";
 		foreach (MonoBehaviour m in b.GetComponents<MonoBehaviour>())
 			if (m is ShopItemButton || m is InventoryItemButton || m is StatusButton)
-				return $"{m.GetType().Name}[{Array.IndexOf(Actives(m.GetType()), m)}]." + (m is StatusButton s ? $"OnClick {s.status} #{s.focusable.objId}" : "Select");
-		return b.name + state;
+			{
+				if (m is StatusButton s) state = $" {s.status} #{s.focusable.objId}";
+				return $"{m.GetType().Name}[{Array.IndexOf(Actives(m.GetType()), m)}]." + (m is StatusButton ? "OnClick" : "Select");
+			}
+		return b.name;
 	}
 }
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -179,14 +180,14 @@ PrimaryMatMetallic f 0 1";
 			plantEditPanel{SetPlantPotScale:0..2#potScaleMod SetPotStyle:-1 SetPotStyle:1 potStyleText rotationSlider OpenNameDialog}
 			extraEditPanel{SetPlantPotColor:0..5#potColor extraPotColorPanel{SetPlantPotColor:6..10#potColor>extraPotColors}
 			extraExtraPotColorPanel{SetPlantPotColor:11#potColor>extraPotColors}}
-			doodadEditPanel{SetPlantPotColor:0..4#color LightSourceDoodad.SetOn:True LightSourceDoodad.SetOn:False}"),
+			doodadEditPanel{SetPlantPotColor:0..4#color}"),
 		(typeof(ShopView), true, true, @"Hide showPlantButton=SetShowMode:0 showFurnitureButton=SetShowMode:1 showDoodadButton=SetShowMode:2
 			SwitchToInventory SwitchToSettings selectedObjectDetails{descriptionText}" + books),
 		(typeof(InventoryView), true, true, "Hide SetShowMode:0..2 SwitchToShop SwitchToSettings selectedObjectDetails{TryRecycleSelectedItem}" + books),
 		(typeof(SettingsView), true, true, @"Hide SwitchToShop SwitchToInventory watermarkToggle plantTagToggle volumeSlider
 			SetWindowSize:-1 windowSizeLabel SetWindowSize:1 TryResetGame >desktopOnlySettings{fullScreenToggle TryLoadFromFile SaveToFile}
 			>browserOnlySettings{DownloadSave}"),
-		(typeof(PlantInfoView), true, true, "Hide titleText subtitlePanel{subtitleText} seedText rareTraitText polaroid CopySeed CopySeedWebGL"),
+		(typeof(PlantInfoView), true, true, "Hide titleText subtitlePanel{subtitleText} seedText rareTraitText polaroid CopySeed"),
 		(typeof(InputView), true, true, "titleText inputField placeHolderText validationText submitButton=Submit Hide"),
 		(typeof(ChangeRoomView), false, false, "SwitchToRoom:0 bathroomButton{SwitchToRoom:1}"),
 		(typeof(ConfirmationView), true, true, "confirmationText Deny{noText} Confirm{yesText} popup smallPopupSize largePopupSize"),
@@ -211,6 +212,8 @@ PrimaryMatMetallic f 0 1";
 	{
 		EngineLoop.ResetAll();
 		Player.quit = false;
+		// A desktop host has a Desktop folder, where screenshots and saved games go.
+		Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Desktop"));
 		EngineLoop.BeginScene();
 		var roots = new List<GameObject>();
 		GameObject Root(string name, float x = 0) { GameObject go = Obj(name, null, x); roots.Add(go); return go; }
@@ -287,7 +290,6 @@ PrimaryMatMetallic f 0 1";
 
 		GameObject ui = Root("UI");
 		ViewControl vc = ui.AddComponent<ViewControl>();
-		Ui(Obj("HUD", ui.transform).AddComponent<HUD>(), hud);
 		foreach (var v in views)
 		{
 			GameObject go = Obj(v.type.Name, ui.transform);
@@ -298,6 +300,7 @@ PrimaryMatMetallic f 0 1";
 			view.hideOnStart = v.hide;
 			Ui(view, v.spec);
 		}
+		Ui(Obj("HUD", ui.transform).AddComponent<HUD>(), hud);
 		vc.roomView = ui.GetComponentInChildren<RoomView>();
 		vc.furnitureView = ui.GetComponentInChildren<FurnitureView>();
 		vc.placeableView = ui.GetComponentInChildren<PlaceableView>();
@@ -308,16 +311,21 @@ PrimaryMatMetallic f 0 1";
 		{
 			int k = item.type == "PlantAndPot" ? 0 : item.type == "Doodad" || item.type == "ArtFurniture" ? 2 : 1;
 			GameObject go = Obj(item.title, books[k].pages[0]);
-			go.AddComponent<Button>();
-			go.AddComponent<ShopItemButton>().item = item;
+			ShopItemButton b = go.AddComponent<ShopItemButton>();
+			b.item = item;
+			go.AddComponent<Button>().onClick.AddPersistentListener(b, "Select");
 		}
 		InventoryView inventory = ui.GetComponentInChildren<InventoryView>();
 		GameObject panel = Obj("InventoryPanel", holder.transform);
 		panel.AddComponent<RectTransform>();
-		inventory.panelPrefab = panel.AddComponent<InventoryPanel>();
-		GameObject button = Obj("InventoryItemButton", holder.transform);
-		button.AddComponent<Button>();
-		inventory.buttonPrefab = button.AddComponent<InventoryItemButton>();
+		InventoryPanel page = inventory.panelPrefab = panel.AddComponent<InventoryPanel>();
+		page.buttons = new List<InventoryItemButton>();
+		for (int i = 0; i < page.perPanel; i++)
+		{
+			InventoryItemButton b = Obj("InventoryItemButton", panel.transform).AddComponent<InventoryItemButton>();
+			b.gameObject.AddComponent<Button>().onClick.AddPersistentListener(b, "Select");
+			page.buttons.Add(b);
+		}
 		samples = Obj("FileSamples", ui.transform);
 		Part(samples, typeof(Canvas));
 		foreach (string s in "OpenFileText OpenFileTextMultiple OpenFileImage SaveFileText SaveFileImage".Split(' '))
@@ -346,6 +354,7 @@ PrimaryMatMetallic f 0 1";
 			foreach (Component c in r.GetComponentsInChildren<Component>(true)) Fill(c, c.gameObject);
 		foreach (WallAnchorCreator c in creators) c.Generate();
 		foreach (string e in events) Wire(e.Split(' '), ui);
+		((PlaceableView)vc.placeableView).growthDebugSlider.gameObject.SetActive(false);
 		Root("SaveLoad").AddComponent<SaveLoad>();
 		EngineLoop.EndScene();
 	}
@@ -480,6 +489,7 @@ PrimaryMatMetallic f 0 1";
 			light.AddComponent<LightSource>().lightAmount = LightSource.LightAmount.high;
 			light.AddComponent<BoxCollider>().size = new Vector3(4, 4, 2);
 			l.lightSources = new[] { light };
+			Ui(l, "SetOn:True SetOn:False");
 		}
 		if (f is TodoList t)
 		{
@@ -539,6 +549,8 @@ PrimaryMatMetallic f 0 1";
 		w.lightRay.AddComponent<MeshCollider>().sharedMesh = mesh;
 		w.lightRay.AddComponent<LightColumn>().lightAmount = LightSource.LightAmount.high;
 		w.plantAnchors = PlantAnchors(w, 3, -1.2f);
+		Ui(w, "boards{OpenAnimation} lightRay{CloseAnimation}");
+		foreach (Button b in go.GetComponentsInChildren<Button>(true)) b.onClick.AddPersistentListener(FurnitureView.furnitureView, "PlayWindowCreak");
 		if (id < 0)
 		{
 			GameObject steam = Obj("Condensation", go.transform, 0, 0, -0.2f);
@@ -596,7 +608,8 @@ PrimaryMatMetallic f 0 1";
 					: Enumerable.Range(int.Parse(la[1].Split("..")[0]), int.Parse(la[1].Split("..")[1]) - int.Parse(la[1].Split("..")[0]) + 1).Select(i => i.ToString()))
 				{
 					GameObject go = Obj(arg == null ? label : label + " " + arg, parent.transform);
-					go.AddComponent<Button>();
+					string[] tm = label.Split('.');
+					go.AddComponent<Button>().onClick.AddPersistentListener(tm[0] == owner.GetType().Name ? owner : UnityEngine.Object.FindObjectOfType(game.GetType(tm[0])), tm[1], arg);
 					Part(go, typeof(GlowingButton));
 					if (ld.Length > 1)
 					{

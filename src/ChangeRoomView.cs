@@ -23,6 +23,11 @@ public class ChangeRoomView : View
         base.Awake();
     }
 
+    void Update()
+    {
+        bathroomButton.SetActive(RoomControl.RoomUnlocked(1));
+    }
+
     public override void Reveal()
     {
         base.Reveal();

@@ -119,6 +119,7 @@ public class FurnitureView : View
     {
         bool movable = FocusController.viewFurniture.movementType != Anchor.movementTypes.none;
         moveableButtons.gameObject.SetActive(movable);
+        dropPlantButton.SetActive(Placeable.pickedUpPlaceable != null);
 
         string text;
         AudioClip visualFloatZeroChangeSound;

@@ -29,7 +29,6 @@ public class InventoryView : View
     public UIBook furnitureBook;
     public UIBook doodadBook;
     public InventoryPanel panelPrefab;
-    public InventoryItemButton buttonPrefab;
     private int showMode = 0;
 
     protected override void Awake()
@@ -59,7 +58,6 @@ public class InventoryView : View
         {
             List<T> pageDatas = datas.Skip(i).Take(panelPrefab.perPanel).ToList();
             InventoryPanel panel = Instantiate(panelPrefab, book.mask);
-            panel.buttons = pageDatas.Select(x => Instantiate(buttonPrefab, panel.transform)).ToList();
             assignDatas(panel, pageDatas);
             book.AddPage(panel.GetComponent<RectTransform>());
         }

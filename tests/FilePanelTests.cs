@@ -29,12 +29,11 @@ public class FilePanelTests : GameTest
 		File.WriteAllText(more, ", twice");
 		Assert.Contains("\"Example text created by StandaloneFileBrowser\"", Panel(txt, "press CanvasSampleOpenFileText.OnClick"));
 		Assert.Contains("\"Example text created by StandaloneFileBrowser, twice\"", Panel(txt + ";" + more, "press CanvasSampleOpenFileTextMultiple.OnClick"));
-		Panel(png, "press CanvasSampleOpenFileImage.OnClick");
-		Texture shown = Object.FindObjectOfType<CanvasSampleOpenFileImage>().output.texture;
-		Assert.Equal((100, 100), (shown.width, shown.height));
+		File.WriteAllBytes(png, new Texture2D(7, 3).EncodeToPNG());
+		Assert.Contains("[CanvasSampleOpenFileImage.OnClick image 7x3]", Panel(png, "press CanvasSampleOpenFileImage.OnClick"));
 	}
 
-	// A cancelled panel writes and shows nothing.
+	// A cancelled panel writes and shows nothing, nor does a text file that isn't there.
 	[Fact]
 	public void CancelledPanelsDoNothing()
 	{
@@ -44,6 +43,7 @@ public class FilePanelTests : GameTest
 		Assert.Empty(Directory.GetFiles(desktop));
 		Texture blank = Object.FindObjectOfType<CanvasSampleOpenFileImage>().output.texture;
 		Panel("", "press CanvasSampleOpenFileText.OnClick");
+		Assert.Contains("[CanvasSampleOpenFileText.OnClick]", Panel(Path.Combine(desktop, "none.txt"), "press CanvasSampleOpenFileText.OnClick"));
 		Panel("", "press CanvasSampleOpenFileImage.OnClick");
 		Assert.True(string.IsNullOrEmpty(Object.FindObjectOfType<CanvasSampleOpenFileText>().output.text));
 		Assert.Same(blank, Object.FindObjectOfType<CanvasSampleOpenFileImage>().output.texture);

@@ -17,8 +17,8 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		Directory.CreateDirectory(Path.Combine(dir, "home", "Desktop"));
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(dir, "data"));
+		Directory.CreateDirectory(Path.Combine(dir, "home"));
 		Environment.SetEnvironmentVariable("HOME", Path.Combine(dir, "home"));
 		Clear();
 		Start();
@@ -57,6 +57,23 @@ public abstract class GameTest : IDisposable
 	// "X Y" of the first listed focusable whose title starts with the given text (and has the given id).
 	protected string At(string title, string id = @"-?\d+") => Regex.Match(screen, "\"" + Regex.Escape(title) + "[^\"]*\" #" + id + @" at (-?\d+ -?\d+)").Groups[1].Value;
 
+	// The first free plant anchor listed after the focusable whose title starts with the given text.
+	protected string AnchorOn(string title) => Regex.Match(screen, Regex.Escape(title) + "[^\"]*\" #\\d+ at [^\n]*\n  \"plant anchor\" #\\d+ at (-?\\d+ -?\\d+)").Groups[1].Value;
+
+	// The shop's item i in mode 0 plants, 1 furniture or 2 decorations: selected, offered and bought.
+	protected void Buy(int mode, int i) => Run("press HUD.OpenMenu", "press ShopView.SetShowMode " + mode, "press ShopItemButton[" + i + "].Select",
+		"press ShopItemButton[" + i + "].Select", "press ConfirmationView.Confirm");
+
+	// With needcash, a Cardboard Box (#3) under the open window 1 and a Garden Plant (#5) on it.
+	protected void PlantInLight()
+	{
+		Run("click 400 300", "type needcash");
+		Buy(1, 0);
+		Run("click 639 81");
+		Buy(0, 0);
+		Run("click 611 162");
+	}
+
 	// The save on disk.
 	protected static GameState Saved()
 	{
@@ -69,7 +86,7 @@ public abstract class GameTest : IDisposable
 	static void Clear()
 	{
 		CheatManager.devMode = CheatManager.screenCaptureMode = HUD.portraitMode = false;
-		CheatManager.lastTypedCharacters = "";
+		CheatManager.lastTypedCharacters = GUIUtility.systemCopyBuffer = "";
 		typeof(Weather).GetField("manualWeather", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 	}
 

@@ -9,20 +9,7 @@ using Xunit;
 // J6: grow a plant: growth by light, watering, prizes, warnings, growth while the game was closed.
 public class GrowthTests : GameTest
 {
-	void Buy(int mode, int i) => Run("press HUD.OpenMenu", "press ShopView.SetShowMode " + mode, "press ShopItemButton[" + i + "].Select",
-		"press ShopItemButton[" + i + "].Select", "press ConfirmationView.Confirm");
-
 	static PlantAndPot Plant(int id) => PlantAndPot.Find(id);
-
-	// A box under the open window 1 with a Garden Plant (#5) on it.
-	void PlantInLight()
-	{
-		Run("click 400 300", "type needcash");
-		Buy(1, 0);
-		Run("click 639 81");
-		Buy(0, 0);
-		Run("click 611 162");
-	}
 
 	[Fact]
 	public void PlantGrowsByLightPaysLeavesThenBlossomsAndGrowsWhileClosed()
@@ -71,7 +58,12 @@ public class GrowthTests : GameTest
 		Buy(0, 8);
 		Run("click 667 162");
 		Buy(0, 5);
-		Run("click 720 429", "wait 2");
+		Run("click 720 429");
+		// A new plant's growth starts at its purchase.
+		Buy(0, 2);
+		Assert.Matches("\"Forest Sprig\" #11 at \\d+ \\d+ stage 0 [0-5] %", screen);
+		Run("click 777 429", "wait 2");
+		Assert.True(Plant(11).plantAndPotData.growthStageProgress < 0.1 && !Plant(11).prizeAvailable);
 		Assert.Contains("\"Garden Plant\" #7 at 125 162 stage 0 0 % light none warning Too cold!", screen);
 		Assert.Contains("\"Garden Plant\" #8 at 181 162 stage 0 0 % light none warning Not enough light.", screen);
 		Assert.Matches("\"Lil' Mushroom\" #9 at 667 162 stage 0 .* light high warning Air is too dry!", screen);

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 // J9: the HUD.
@@ -10,25 +9,19 @@ public class HudTests : GameTest
 
 	static void ClearPhotoFlags() => HUD.pictureOfPlantTook = HUD.miscPictureTaken = HUD.fancyPotPictureTaken = HUD.sameSeedPictureTaken = HUD.threeRarePlantsPictureTaken = false;
 
-	void Buy(int mode, int item) => Run("press HUD.OpenMenu", "press ShopView.SetShowMode " + mode,
-		"press ShopItemButton[" + item + "].Select", "press ShopItemButton[" + item + "].Select", "press ConfirmationView.Confirm");
-
-	// The first free plant anchor on the open window's sill.
-	string Sill() => Regex.Match(screen, "Window\" #\\d+ at [^\n]*\n  \"plant anchor\" #\\d+ at (-?\\d+ -?\\d+)").Groups[1].Value;
-
 	// The counts follow the save; collect-all and water-all act on every plant; a picture of a plant in
-	// focus lands on the Desktop as a PNG, and the photo quest is done.
+	// focus lands as a PNG on the Desktop that the player makes, and the photo quest is done.
 	[Fact]
 	public void CountsCollectWaterAndScreenshot()
 	{
 		Run("click 400 300", "type needcash");
 		Assert.Contains("HUD: \"504\" \"1000\"", screen);
 		Buy(1, 0);
-		Run("click " + Regex.Match(screen, "furnitureHorizontal anchor\" #3 at (\\d+ \\d+)").Groups[1].Value);
+		Run("click " + At("furnitureHorizontal anchor", "3"));
 		for (int i = 0; i < 2; i++)
 		{
 			Buy(0, 0);
-			Run("click " + Regex.Match(screen, "Cardboard Box\" #\\d+ at [^\n]*\n  \"plant anchor\" #\\d+ at (\\d+ \\d+)").Groups[1].Value);
+			Run("click " + AnchorOn("Cardboard Box"));
 		}
 		Assert.Contains("HUD: \"494\" \"1000\"", screen);
 		Run("type developer", "key Alpha3", "wait 2");
@@ -39,7 +32,7 @@ public class HudTests : GameTest
 		Assert.All(PlantAndPot.AllPlantAndPots(), p => Assert.True(p.NeedsWatering()));
 		Assert.DoesNotContain("[HUD.WaterAllPlants]", screen);
 		Buy(2, 3);
-		Run("click " + Sill());
+		Run("click " + AnchorOn("Window"));
 		Assert.Contains("[HUD.WaterAllPlants]", screen);
 		Assert.DoesNotContain("[HUD.CollectAllPrizes]", screen);
 		Run("press HUD.WaterAllPlants");
@@ -48,8 +41,9 @@ public class HudTests : GameTest
 		Run("click " + At("Garden Plant"), "press HUD.TogglePortraitMode");
 		Assert.Contains("[HUD.DownloadScreenshot]", screen);
 		Run("press HUD.DownloadScreenshot", "press HUD.DownloadScreenshot");
-		foreach (string name in new[] { "plantdaddy-screenshot.jpg", "plantdaddy-screenshot-1.jpg" })
-			Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(Path.Combine(dir, "home", "Desktop", name)).Take(4));
+		string[] pictures = Directory.GetFiles(Path.Combine(dir, "home", "Desktop"), "*-screenshot*");
+		Assert.Equal(2, pictures.Length);
+		Assert.All(pictures, p => Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(p).Take(4)));
 		Assert.True(HUD.pictureOfPlantTook);
 		Assert.Contains(0, General.questsComplete);
 		ClearPhotoFlags();
@@ -65,9 +59,9 @@ public class HudTests : GameTest
 		Run("click " + At("To-do List"), "type developer", "type comp", "wait 3", "type comp", "wait 3", "press FocusController._ChangeViewToTopLevel");
 		Assert.Contains(104, General.questsActive);
 		Buy(0, 0);
-		Run("click " + Regex.Match(screen, "Cardboard Box\" #\\d+ at [^\n]*\n  \"plant anchor\" #\\d+ at (\\d+ \\d+)").Groups[1].Value);
+		Run("click " + AnchorOn("Cardboard Box"));
 		Buy(2, 2);
-		Run("click " + Sill());
+		Run("click " + AnchorOn("Window"));
 		Run("press HUD.TogglePortraitMode", "press HUD.DownloadScreenshot", "press HUD.TogglePortraitMode");
 		Assert.False(HUD.miscPictureTaken);
 		Buy(2, 4);

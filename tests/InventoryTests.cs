@@ -1,16 +1,9 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 // J12: the inventory.
 public class InventoryTests : GameTest
 {
-	void Buy(int mode, int item) => Run("press HUD.OpenMenu", "press ShopView.SetShowMode " + mode,
-		"press ShopItemButton[" + item + "].Select", "press ShopItemButton[" + item + "].Select", "press ConfirmationView.Confirm");
-
-	// The first free plant anchor listed after the furniture with this title.
-	string AnchorOn(string title) => Regex.Match(screen, title + "\" #\\d+ at [^\n]*\n  \"plant anchor\" #\\d+ at (-?\\d+ -?\\d+)").Groups[1].Value;
-
 	static InventoryItemButton[] Buttons() => Player.Actives(typeof(InventoryItemButton)).Cast<InventoryItemButton>().ToArray();
 
 	// A rack stashed with five plants and a candle on it: each book lists its kind, four to a page,

@@ -5,9 +5,6 @@ using Xunit;
 // J4: place and move furniture; J5: place and move plants and decorations.
 public class PlacingTests : GameTest
 {
-	void Buy(int mode, int i) => Run("press HUD.OpenMenu", "press ShopView.SetShowMode " + mode, "press ShopItemButton[" + i + "].Select",
-		"press ShopItemButton[" + i + "].Select", "press ConfirmationView.Confirm");
-
 	static FurnitureData Furn(int id) => SaveLoad.gameState.furnitureData.Single(f => f.id == id);
 	static PlaceableData Placed(int id) => SaveLoad.gameState.plantData.Cast<PlaceableData>().Concat(SaveLoad.gameState.doodadData).Single(p => p.id == id);
 
@@ -59,6 +56,8 @@ public class PlacingTests : GameTest
 		Buy(0, 0);
 		Assert.Contains("carried \"Garden Plant\" #5", screen);
 		Run("click 611 162");
+		Assert.DoesNotContain("DropPlant", Run("click 639 81"));
+		Run("press FocusController._ChangeViewToTopLevel");
 		Buy(2, 0);
 		Run("click 667 162");
 		Assert.Contains("carried -", screen);
@@ -75,9 +74,10 @@ public class PlacingTests : GameTest
 		Run("click 720 429");
 		Assert.Equal((1, 1), (Placed(5).furnitureId, Placed(5).furnitureAnchorId));
 
-		// Drop puts a carried plant back where it stood; the furniture view holds the button.
-		Run("click 720 429", "press PlaceableView.MovePlaceable");
-		FocusController.ChangeViewToFocusOn(Furniture.FindFurniture(3));
+		// Drop puts a carried plant back where it stood: the to-do list's status button, shown once
+		// the boarded window is opened, focuses furniture while the plant is carried.
+		Run("click " + At("Window", "0"), "press Window.OpenAnimation", "press FocusController._ChangeViewToTopLevel");
+		Run("click 720 429", "press PlaceableView.MovePlaceable", "press StatusButton[0].OnClick");
 		Run("press FurnitureView.DropPlant", "press FocusController._ChangeViewToTopLevel");
 		Assert.Contains("carried -", screen);
 		Assert.False(Placed(5).pickedUp);

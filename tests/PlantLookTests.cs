@@ -9,10 +9,7 @@ public class PlantLookTests : GameTest
 {
 	PlantAndPot BuyPlant()
 	{
-		Run("click 400 300", "type needcash");
-		foreach (string item in new[] { "1 0", "0 0" })
-			Run("press HUD.OpenMenu", "press ShopView.SetShowMode " + item[0], "press ShopItemButton[" + item[2] + "].Select",
-				"press ShopItemButton[" + item[2] + "].Select", "press ConfirmationView.Confirm", item == "1 0" ? "click 639 81" : "click 611 162");
+		PlantInLight();
 		return PlantAndPot.Find(5);
 	}
 

@@ -15,7 +15,7 @@ public class QuestTests : GameTest
 	void OpenWindowZero()
 	{
 		Run("click " + At("Window"));
-		Run("press Window.Open true", "press FocusController._ChangeViewToTopLevel");
+		Run("press Window.OpenAnimation", "press FocusController._ChangeViewToTopLevel");
 	}
 
 	// The list comes once the room fills; opening the boarded window completes quest 2, and with the

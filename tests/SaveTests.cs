@@ -103,8 +103,6 @@ public class SaveTests : GameTest
 	[Fact]
 	public void IdsStayUniqueAcrossRestartsAndSavesKeepInventoryAndOtherRooms()
 	{
-		void Buy(int mode, int i) => Run("press HUD.OpenMenu", "press ShopView.SetShowMode " + mode, "press ShopItemButton[" + i + "].Select",
-			"press ShopItemButton[" + i + "].Select", "press ConfirmationView.Confirm");
 		Run("click 400 300", "type needcash");
 		Buy(1, 0);
 		Run("click 639 81");

@@ -17,5 +17,6 @@ public class StartTests : GameTest
 		Assert.False(TitleScreenView.titleScreenView.IsOpen());
 		Assert.Contains("\nRoomView:", screen);
 		Assert.Contains("\"Window\" #2", screen);
+		Assert.DoesNotContain("SwitchToRoom 1", screen);
 	}
 }

@@ -8,12 +8,10 @@ public class TendTests : GameTest
 	[Fact]
 	public void PotAndNameChangesAreShownAndSaved()
 	{
-		Run("click 400 300", "type needcash");
-		foreach (string item in new[] { "1 0", "0 0" })
-			Run("press HUD.OpenMenu", "press ShopView.SetShowMode " + item[0], "press ShopItemButton[" + item[2] + "].Select",
-				"press ShopItemButton[" + item[2] + "].Select", "press ConfirmationView.Confirm", item == "1 0" ? "click 639 81" : "click 611 162");
+		PlantInLight();
 		PlantAndPot p = PlantAndPot.Find(5);
 		Run("click 611 162", "press PlaceableView.SetPlantPotColor 3", "press PlaceableView.SetPlantPotScale 1");
+		Assert.DoesNotContain("growthDebugSlider", screen);
 		Assert.Contains("[PlaceableView.SetPlantPotColor 3 *]", screen);
 		Assert.Contains("[PlaceableView.SetPlantPotScale 1 *]", screen);
 		Assert.Equal(Constants.colorPalette[3], p.pot.meshRenderer.sharedMaterial.GetColor("_Color"));

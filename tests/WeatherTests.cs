@@ -26,11 +26,11 @@ public class WeatherTests : GameTest
 		Weather w = Weather.weather;
 		AmbientAudio ambient = Object.FindObjectOfType<AmbientAudio>();
 		Run("click 500 500", "type developer", "type sun", "wait 6");
-		Assert.Equal(Weather.WeatherTypes.sunny, Weather.weatherType);
+		Assert.Contains("\nweather sunny 1.00  rain 0.00  wind 0.00", screen);
 		Assert.True(w.lightSource.color == w.sunnyLightColor);
 		Assert.False(ambient.rainAudio.isPlaying);
 		Run("type rain", "wait 1");
-		Assert.Equal(Weather.WeatherTypes.rain, Weather.weatherType);
+		Assert.Matches("\nweather rain 0.[45]\\d  rain 0.[45]\\d", screen);
 		Near(0.5f, Weather.weatherTypeLerp);
 		Assert.True(w.lightSource.color == Color.Lerp(w.sunnyLightColor, w.rainyLightColor, Weather.weatherTypeLerp));
 		Assert.True(w.skyRenderer.sharedMaterial.GetColor("_Color") == Color.Lerp(w.sunnySkyColor, w.rainySkyColor, Weather.weatherTypeLerp));
