@@ -300,6 +300,7 @@ PrimaryMatMetallic f 0 1";
 			view.hideOnStart = v.hide;
 			Ui(view, v.spec);
 		}
+		// After the views: the HUD's buttons call into them.
 		Ui(Obj("HUD", ui.transform).AddComponent<HUD>(), hud);
 		vc.roomView = ui.GetComponentInChildren<RoomView>();
 		vc.furnitureView = ui.GetComponentInChildren<FurnitureView>();
