@@ -88,6 +88,7 @@ public class SaveData
     public SaveData(string _type, int _id, Dictionary<string, string> _data)
     {
         id = _id;
+        type = _type;
         data = _data;
     }
 

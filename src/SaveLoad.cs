@@ -110,7 +110,7 @@ public class SaveLoad : MonoBehaviour
 
     public void _Load(bool loadBackup, bool forceNewGame = false)
     {
-        BinaryFormatter bf = new BinaryFormatter();
+        BinaryFormatter bf = new BinaryFormatter { Binder = new SaveBinder() };
 
         if (Application.platform == RuntimePlatform.WebGLPlayer)
         {
@@ -137,9 +137,15 @@ public class SaveLoad : MonoBehaviour
             gameState = FindGameStateAtPath(ref bf, PersistentDataPath("1.0") + gameStatePath);
         }
 
+        // A save that is there but can't be read, or a backup that isn't there, is not erased
+        // unasked: the player is offered the backup, then to erase the save or quit.
+        bool unreadable = gameState == null && !forceNewGame && (loadBackup || File.Exists(specificPath));
         if (gameState == null | forceNewGame)
         {
-            _ClearSave();
+            if (!unreadable)
+            {
+                _ClearSave();
+            }
             gameState = new GameState();
             gameState.AssignDefaults();
         }
@@ -165,6 +171,19 @@ public class SaveLoad : MonoBehaviour
         StatusButtonControl.statusButtonControl.allButtons.Clear();
 
         gameState.LoadAll();
+
+        if (unreadable)
+        {
+            ConfirmationView.confirmationView.hideOnStart = false;
+            if (GameState.attemptedLoadFromBackup)
+            {
+                gameState.BackupFailedConfirmation();
+            }
+            else
+            {
+                gameState.LoadBackupConfirmation();
+            }
+        }
     }
 
     private GameState FindGameStateAtPath(ref BinaryFormatter bf, string path)

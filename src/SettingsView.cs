@@ -91,10 +91,12 @@ public class SettingsView : View
         var paths = StandaloneFileBrowser.OpenFilePanel("Open File", "", "", false);
         if (paths.Length != 0)
         {
-            BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open (paths[0], FileMode.Open);
-			GameState newGameState = (GameState)bf.Deserialize (file);
-			file.Close ();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new SaveBinder() };
+            GameState newGameState;
+            using (FileStream file = File.Open (paths[0], FileMode.Open))
+            {
+                newGameState = (GameState)bf.Deserialize (file);
+            }
 
             SaveLoad.gameState = newGameState;
             SaveLoad.saveLoad.WriteGameStateToFile(SaveLoad.saveLoad.PersistentDataPath("1.1") + SaveLoad.saveLoad.gameStatePath);

@@ -9,7 +9,6 @@ public class TutorialData : SaveData
 {
     public TutorialData(string _type, int _id, Dictionary<string, string> _data) : base(_type, _id, _data)
     {
-        type = _type;
     }
 
     public bool complete

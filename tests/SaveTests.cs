@@ -100,6 +100,19 @@ public class SaveTests : GameTest
 		GameState.attemptedLoadFromBackup = false;
 	}
 
+	// A save that can't be read is kept, and the backup is offered in its place.
+	[Fact]
+	public void UnreadableSaveOffersTheBackup()
+	{
+		GameState.attemptedLoadFromBackup = false;
+		StartFrom(s => s.generalData.leaves = 88, s => File.WriteAllText(Data("gameState.gd"), "not a save"));
+		Assert.Contains("load from backup", screen);
+		Assert.Equal("not a save", File.ReadAllText(Data("gameState.gd")));
+		Run("press ConfirmationView.Deny");
+		Assert.Equal(88, General.leaves);
+		GameState.attemptedLoadFromBackup = false;
+	}
+
 	[Fact]
 	public void IdsStayUniqueAcrossRestartsAndSavesKeepInventoryAndOtherRooms()
 	{

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -95,6 +96,22 @@ public class SettingsTests : GameTest
 		Assert.False(SettingsView.settingsView.IsOpen());
 		Restart();
 		Assert.Equal(504, General.leaves);
+
+		// A file that holds anything but a save is refused before any of it is made.
+		string other = Path.Combine(desktop, "other.savegame");
+		using (FileStream f = File.Create(other)) new BinaryFormatter().Serialize(f, new NotASave());
+		Console.SetIn(new StringReader(other + "\n"));
+		Run("click 500 500", "press HUD.OpenMenu", "press ShopView.SwitchToSettings", "press SettingsView.TryLoadFromFile", "press ConfirmationView.Confirm");
+		Assert.Contains("Not a save type", screen);
+		Assert.False(NotASave.made);
+		Assert.Equal(504, General.leaves);
+	}
+
+	[Serializable]
+	class NotASave
+	{
+		public static bool made;
+		[OnDeserialized] void Made(StreamingContext context) => made = true;
 	}
 
 	// On a desktop only the desktop settings show; the web page's download button hands the save to RunJS.
