@@ -220,12 +220,15 @@ public class Anchor : Focusable
         occupiedBy = occ;
         Vector2Int size = occ.anchorSize;
         Anchor current = this;
-        // Only columns after the first get their downward slots filled; this slot's own column is
-        // marked by this slot alone. The same walk is used by Unoccupy and CanFitOccupierHere.
-        for(int x = 1; x < size.x; x++)
+        // Each column, this slot's own first, is marked down to the span's height. The same walk is
+        // used by Unoccupy and CanFitOccupierHere.
+        for(int x = 0; x < size.x; x++)
         {
-            current = current.rightAnchor;
-            current.occupiedBy = occ;
+            if (x > 0)
+            {
+                current = current.rightAnchor;
+                current.occupiedBy = occ;
+            }
             Anchor yCurrent = current;
 
             for(int y = 1; y < size.y; y++)
@@ -248,10 +251,13 @@ public class Anchor : Focusable
         }
 
         Anchor current = this;
-        for (int x = 1; x < occupiedBy.anchorSize.x; x++)
+        for (int x = 0; x < occupiedBy.anchorSize.x; x++)
         {
-            current = current.rightAnchor;
-            current.occupiedBy = null;
+            if (x > 0)
+            {
+                current = current.rightAnchor;
+                current.occupiedBy = null;
+            }
             Anchor yCurrent = current;
 
             for (int y = 1; y < occupiedBy.anchorSize.y; y++)
@@ -295,14 +301,17 @@ public class Anchor : Focusable
     {
         furthestAnchor = this;
         Anchor current = furthestAnchor;
-        for (int x = 1; x < size.x; x++)
+        for (int x = 0; x < size.x; x++)
         {
-            current = current.rightAnchor;
-            if (current == null || (!ignoreOccupied && current.occupied))
+            if (x > 0)
             {
-                return false;
+                current = current.rightAnchor;
+                if (current == null || (!ignoreOccupied && current.occupied))
+                {
+                    return false;
+                }
+                furthestAnchor = current;
             }
-            furthestAnchor = current;
 
             Anchor yCurrent = current;
             for (int y = 1; y < size.y; y++)

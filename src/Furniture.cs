@@ -98,8 +98,7 @@ public class Furniture : Focusable
         {
             PickUp();
         }
-
-        if(anchor != null)
+        else if(anchor != null)
         {
             window = anchor.window;
             transform.position = anchor.AnchoredPosition(anchorSize);

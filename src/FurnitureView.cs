@@ -169,6 +169,11 @@ public class FurnitureView : View
                     taskZeroButton.disabled = !tf.CanStartTask(0, out lockedReason);
                 }
             }
+            else
+            {
+                taskZeroStartPanel.SetActive(false);
+                taskZeroProgressPanel.SetActive(false);
+            }
             if (tasks.Count() > 1)
             {
                 // task1
@@ -185,6 +190,11 @@ public class FurnitureView : View
                     string lockedReason;
                     taskOneButton.disabled = !tf.CanStartTask(1, out lockedReason);
                 }
+            }
+            else
+            {
+                taskOneStartPanel.SetActive(false);
+                taskOneProgressPanel.SetActive(false);
             }
         }else{
             taskZeroStartPanel.SetActive(false);

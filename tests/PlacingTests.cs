@@ -35,6 +35,10 @@ public class PlacingTests : GameTest
 		Run("click 639 81", "press FurnitureView.MoveFurniture");
 		Assert.Contains("carried \"Cardboard Box\" #3", screen);
 		Assert.False(Anchor.FindAnchor(3, Anchor.movementTypes.furnitureHorizontal).occupied);
+		// Still carried after a restart, and its old slot stays free.
+		Restart();
+		Assert.Contains("carried \"Cardboard Box\" #3", Run("click 400 300"));
+		Assert.False(Anchor.FindAnchor(3, Anchor.movementTypes.furnitureHorizontal).occupied);
 		Run("click 963 81");
 		Assert.Equal(5, Furn(3).anchorID);
 		Assert.Contains("\"Candle\" #5 at 991 162", screen);
@@ -120,5 +124,18 @@ public class PlacingTests : GameTest
 		Assert.Equal((A(5).posHere.position + A(6).posHere.position) / 2, box.transform.position);
 		Run("click 1044 81", "press FurnitureView.MoveFurniture");
 		Assert.False(A(5).occupied || A(6).occupied);
+
+		// A piece two slots tall needs the slot below its own, and takes it too.
+		Anchor W(int i) => Anchor.FindAnchor(i, Anchor.movementTypes.furnitureVertical);
+		Run("click 639 81");
+		Buy(1, 1);
+		Furniture shelf = Furniture.pickedUpFurniture;
+		shelf.anchorSize = new Vector2Int(1, 2);
+		Run("click " + At("furnitureVertical anchor", "100"));
+		Assert.Null(W(100).occupiedBy);
+		Run("click " + At("furnitureVertical anchor", "108"));
+		Assert.Equal((shelf, shelf, null), (W(108).occupiedBy, W(100).occupiedBy, W(101).occupiedBy));
+		Run("click " + At("Small Shelf"), "press FurnitureView.MoveFurniture");
+		Assert.False(W(108).occupied || W(100).occupied);
 	}
 }
