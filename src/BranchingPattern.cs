@@ -99,10 +99,9 @@ public class BranchingPattern
 		// Mathf.Cos expects radians, so an angle trait of 60 becomes about 1.047 here.
 		float splineAngle = (float)traits["stemSplineAngle"] * Mathf.Deg2Rad;
 		// Normalizing before scaling makes the length come from the extension distance alone, so a
-		// distance of 2 gives a vector of length 2. When the cosine is near zero, normalized
-		// yields a zero vector instead.
-		stemSplineBaseVector = new Vector2(Mathf.Cos(splineAngle), Mathf.Cos(splineAngle)).normalized * (float)traits["stemSplineExtensionDistance"];
-		subStemSplineBaseVector = new Vector2(Mathf.Cos(splineAngle), Mathf.Cos(splineAngle)).normalized * (float)traits["subStemSplineExtensionDistance"];
+		// distance of 2 gives a vector of length 2.
+		stemSplineBaseVector = new Vector2(Mathf.Cos(splineAngle), Mathf.Sin(splineAngle)).normalized * (float)traits["stemSplineExtensionDistance"];
+		subStemSplineBaseVector = new Vector2(Mathf.Cos(splineAngle), Mathf.Sin(splineAngle)).normalized * (float)traits["subStemSplineExtensionDistance"];
 		stemSplineIntermediatePointRandomAmount = (float)traits["stemSplineIntermediatePointRandomAmount"];
 		subStemForkLengthReductionMod = new Vector2((float)traits["startSubStemForkLengthReductionMod"], (float)traits["endSubStemForkLengthReductionMod"]);
 		stemColorStartEnd = (TwoPartGradient)traits["stemColorStartEnd"];

@@ -281,7 +281,7 @@ public class Plant : HasTraits
             {
                 shuffledSecondaryStemIndices.Add(i);
             }
-            shuffledSecondaryStemIndices.OrderBy(x => GetHandyRandomAndIterate());
+            shuffledSecondaryStemIndices = shuffledSecondaryStemIndices.OrderBy(x => GetHandyRandomAndIterate()).ToList();
 
         }
 
@@ -540,8 +540,8 @@ public class Plant : HasTraits
 
         // With no measurable pairs, a very large value is used. This pushes the cramp factors
         // high, so flowers keep full size.
-        float avgMinDist = (minDistCount > 0)? totalDist / (float)minDistCount: 10000000;
-        float avgDist = (distCount>0)? totalMinDist / (float)distCount : 10000000;
+        float avgMinDist = (minDistCount > 0)? totalMinDist / (float)minDistCount: 10000000;
+        float avgDist = (distCount>0)? totalDist / (float)distCount : 10000000;
 
         float flowerScaleYZ =(float)primaryTraits["flowerScaleModYZ"]*.25f;
         crampFactorAvgMin = avgMinDist / flowerScaleYZ;
@@ -576,6 +576,7 @@ public class Plant : HasTraits
         DestroyImmediate(leafMaterial);
         DestroyImmediate(flowerPetalMaterial);
         DestroyImmediate(flowerCenterMaterial);
+        DestroyImmediate(glowMaterial);
 
         if (leafPrefab!=null)
         {

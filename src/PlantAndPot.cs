@@ -131,6 +131,7 @@ public class PlantAndPot : Placeable
 					case Plant.PlantType.Cactus:
 					case Plant.PlantType.Night:
 					case Plant.PlantType.Giant:
+					case Plant.PlantType.Arctic:
 					case Plant.PlantType.Mushroom:
 					case Plant.PlantType.Fern:
 					case Plant.PlantType.Succulent:

@@ -189,7 +189,7 @@ public class Randomizer : MonoBehaviour {
 
       case randomTypes.integerRangeArray:
         randomVals.Add(GetGeneMappedRandomVal());
-        len = MapIntInRange(minLengthIntRangeArray, maxLengthIntRangeArray, GetRandomValFromArray(0));
+        len = MapIntInRange(minLengthIntRangeArray, maxLengthIntRangeArray, randomVals[0]);
         // Loops len + 1 times, so the array holds between min + 1 and max + 1 entries. SetValues
         // recomputes the same length from index 0 and reads indices 1 to len + 1.
         for (int i = 0; i < len + 1; i++) {
@@ -199,7 +199,7 @@ public class Randomizer : MonoBehaviour {
 
       case randomTypes.integerOptionsArray:
         randomVals.Add(GetGeneMappedRandomVal());
-        len = MapIntInRange(minLengthIntegerOptionsArray, maxLengthIntegerOptionsArray, GetRandomValFromArray(0));
+        len = MapIntInRange(minLengthIntegerOptionsArray, maxLengthIntegerOptionsArray, randomVals[0]);
         for (int i = 0; i < len + 1; i++) {
           randomVals.Add(GetGeneMappedRandomVal());
         }
@@ -207,7 +207,7 @@ public class Randomizer : MonoBehaviour {
 
       case randomTypes.floatRangeArray:
         randomVals.Add(GetGeneMappedRandomVal());
-        len = MapIntInRange(minLengthFloatRangeArray, maxLengthFloatRangeArray, GetRandomValFromArray(0));
+        len = MapIntInRange(minLengthFloatRangeArray, maxLengthFloatRangeArray, randomVals[0]);
         for (int i = 0; i < len + 1; i++) {
           randomVals.Add(GetGeneMappedRandomVal());
         }
@@ -215,7 +215,7 @@ public class Randomizer : MonoBehaviour {
 
       case randomTypes.floatOptionsArray:
         randomVals.Add(GetGeneMappedRandomVal());
-        len = MapIntInRange(minLengthFloatOptionsArray, maxLengthFloatOptionsArray, GetRandomValFromArray(0));
+        len = MapIntInRange(minLengthFloatOptionsArray, maxLengthFloatOptionsArray, randomVals[0]);
         for (int i = 0; i < len + 1; i++) {
           randomVals.Add(GetGeneMappedRandomVal());
         }
@@ -293,7 +293,7 @@ public class Randomizer : MonoBehaviour {
         break;
 
       case randomTypes.integerRangeArray:
-        listCount = MapIntInRange(minLengthIntRangeArray, maxLengthIntRangeArray, GetRandomValFromArray(0));
+        listCount = MapIntInRange(minLengthIntRangeArray, maxLengthIntRangeArray, randomVals[0]);
         valueIntRangeArray = new List<int>();
         for (int i = 0; i < listCount + 1; i++) {
           valueIntRangeArray.Add(MapIntInRange(minValueIntRangeArray, maxValueIntRangeArray, GetRandomValFromArray((i + 1))));
@@ -301,7 +301,7 @@ public class Randomizer : MonoBehaviour {
         break;
 
       case randomTypes.integerOptionsArray:
-        listCount = MapIntInRange(minLengthIntegerOptionsArray, maxLengthIntegerOptionsArray, GetRandomValFromArray(0));
+        listCount = MapIntInRange(minLengthIntegerOptionsArray, maxLengthIntegerOptionsArray, randomVals[0]);
         valueIntegerOptionsArray = new List<int>();
         for (int i = 0; i < listCount + 1; i++) {
           valueIntegerOptionsArray.Add((int)MapItemFromList(optionsIntegerOptionsArray, GetRandomValFromArray(i + 1)));
@@ -309,7 +309,7 @@ public class Randomizer : MonoBehaviour {
         break;
 
       case randomTypes.floatRangeArray:
-        listCount = MapIntInRange(minLengthFloatRangeArray, maxLengthFloatRangeArray, GetRandomValFromArray(0));
+        listCount = MapIntInRange(minLengthFloatRangeArray, maxLengthFloatRangeArray, randomVals[0]);
         valueFloatRangeArray = new List<float>();
         for (int i = 0; i < listCount + 1; i++) {
           valueFloatRangeArray.Add(MapFloatInRange(minValueFloatRangeArray, maxValueFloatRangeArray, GetRandomValFromArray(i + 1)));
@@ -317,7 +317,7 @@ public class Randomizer : MonoBehaviour {
         break;
 
       case randomTypes.floatOptionsArray:
-        listCount = MapIntInRange(minLengthFloatOptionsArray, maxLengthFloatOptionsArray, GetRandomValFromArray(0));
+        listCount = MapIntInRange(minLengthFloatOptionsArray, maxLengthFloatOptionsArray, randomVals[0]);
         valueFloatOptionsArray = new List<float>();
         for (int i = 0; i < listCount + 1; i++) {
           valueFloatOptionsArray.Add((float)MapItemFromList(optionsFloatOptionArray, GetRandomValFromArray(i + 1)));

@@ -65,7 +65,7 @@ public class Stem : Branchable
     void ApplyWind()
     {
         //rotation
-        Vector3 windDirH = new Vector3(Weather.weather.windVelocity.x, originalLocalRotation.y, Weather.weather.windVelocity.z);
+        Vector3 windDirH = new Vector3(Weather.weather.windVelocity.x, 0, Weather.weather.windVelocity.z);
         // A zero horizontal wind would give LookRotation a zero vector, so such frames leave the
         // rotation unchanged.
         if (windDirH.sqrMagnitude > 0.0001f)
@@ -507,12 +507,12 @@ public class Stem : Branchable
                         thisBranchableToSpawnType != BranchableTypes.subStemFork)
                     {
                         float whateverdude;
-                        holder.transform.position -= dirAng.normalized * RadiusOfStemAtTimeAtAngle(timeOfBranchPoint, flip,timeOfBranchOnStem, out whateverdude);
+                        holder.transform.position -= dirAng.normalized * RadiusOfStemAtTimeAtAngle(timeOfBranchPoint, flip * Mathf.Rad2Deg,timeOfBranchOnStem, out whateverdude);
                     }
                     else
                     {
                         float rad;
-                        float minusDistance = RadiusOfStemAtTimeAtAngle(timeOfBranchPoint, flip, timeOfBranchOnStem, out rad);
+                        float minusDistance = RadiusOfStemAtTimeAtAngle(timeOfBranchPoint, flip * Mathf.Rad2Deg, timeOfBranchOnStem, out rad);
 
                         minusDistance -= holder.GetComponent<Stem>().baseStemRadius;
                         holder.transform.position += dirAng.normalized * minusDistance;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -45,6 +46,30 @@ public class PlantLookTests : GameTest
 		Assert.Equal(grown, StemVertices(plant));
 		plant.Generate(0.3f, 0, true);
 		Assert.True(StemVertices(plant) < grown);
+	}
+
+	// Flowers are sized by how crowded they stand on the grown plant: the mean distance from each
+	// to its nearest neighbour. Stems lean out at the plant's spline angle.
+	[Fact]
+	public void CrowdingAndStemAngleComeFromTheTraits()
+	{
+		Plant plant = BuyPlant().plant;
+		Vector3[] at;
+		int seed = 0;
+		do
+		{
+			plant.seed = seed++;
+			plant.Generate(1, 1, true);
+			at = plant.GetComponentsInChildren<Flower>().Select(f => f.transform.position).ToArray();
+		} while (at.Length < 3);
+		plant.AssignCrampMeasurements();
+		float nearest = Enumerable.Range(0, at.Length).Average(i => Enumerable.Range(0, at.Length).Where(j => j != i).Min(j => Vector3.Distance(at[i], at[j])));
+		float crowding = (float)typeof(Plant).GetField("crampFactorAvgMin", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plant);
+		Assert.Equal(nearest / ((float)plant.primaryTraits["flowerScaleModYZ"] * 0.25f), crowding, 3);
+
+		float angle = (float)plant.primaryTraits["stemSplineAngle"] * Mathf.Deg2Rad;
+		Vector2 lean = new BranchingPattern(plant, plant.primaryTraits).subStemSplineBaseVector;
+		Assert.Equal(new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * (float)plant.primaryTraits["subStemSplineExtensionDistance"], lean);
 	}
 
 	[Fact]
