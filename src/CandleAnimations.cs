@@ -19,6 +19,7 @@ public class CandleAnimations : MonoBehaviour{
     float windTime;
     public GameObject flame;
     Quaternion ogFlameLocalRotation;
+    Vector3 ogFlameLocalScale;
 
     float offset;
 
@@ -29,12 +30,12 @@ public class CandleAnimations : MonoBehaviour{
         }
 
         ogFlameLocalRotation = flame.transform.localRotation;
+        ogFlameLocalScale = flame.transform.localScale;
         offset = UnityEngine.Random.value;
     }
 
     void Update(){
-        // Accumulated every frame without deltaTime, so the flicker speeds up with the frame rate.
-        windTime += Weather.weather.windMag*windSpeedMod;
+        windTime += Weather.weather.windMag*windSpeedMod*Time.deltaTime;
 
         float perlinWave = Mathf.PerlinNoise(Time.time*baseScaleSpeed+windTime, 0);
         // Remaps the sine into 0..1 so it can blend with the Perlin value.
@@ -46,15 +47,12 @@ public class CandleAnimations : MonoBehaviour{
         for(int i = 0; i < scaleThese.Length; i++){
             scaleThese[i].transform.localScale = originalScales[i]*scale;
         }
-        // Multiplies the current scale rather than the original one, so the flame's scale
-        // compounds from frame to frame.
-        flame.transform.localScale*= scale;
+        flame.transform.localScale = ogFlameLocalScale*scale;
 
 
 
 
-        // The x and z come from the quaternion's raw components, not from Euler angles.
-        Vector3 windDirectionOfFlame = new Vector3(ogFlameLocalRotation.x, Weather.weather.windVelocity.y,ogFlameLocalRotation.z);
+        Vector3 windDirectionOfFlame = new Vector3(Weather.weather.windVelocity.x, Weather.weather.windVelocity.y,Weather.weather.windVelocity.z);
         if(windDirectionOfFlame.sqrMagnitude > 0.0001f){
         	// The tiny offset avoids a zero look direction.
         	Quaternion windRotation = Quaternion.LookRotation(windDirectionOfFlame  + Vector3.one*0.000001f, Vector3.up);

@@ -43,9 +43,8 @@ public class Condensation : MonoBehaviour
             while (travel < 1f)
             {
                MakeTrail(Vector3.Lerp(mousePos, lastClick, travel));
-               // The step is mag*0.06, so a 0.5 gap advances 0.03 at a time, adding about 34
-               // marks.
-               travel = Mathf.MoveTowards(travel, 1f, mag * 0.06f);
+               // Marks are about 0.06 apart, so a 0.5 gap adds about 9.
+               travel = Mathf.MoveTowards(travel, 1f, 0.06f / mag);
             }
          }
          lastClick = mousePos;

@@ -21,9 +21,7 @@ public class MoveInWind : MonoBehaviour
 	{
 		float num = (insideOnly ? Weather.weather.windMag : Weather.weather.outsideWindMag);
 		Vector3 vector = (insideOnly ? Weather.weather.windVelocity : Weather.weather.outsideWindVelocity);
-		// Only the wind's y component is taken, mixed with the rest rotation's raw quaternion x
-		// and z.
-		Vector3 vector2 = new Vector3(originalLocalRotation.x, vector.y, originalLocalRotation.z);
+		Vector3 vector2 = new Vector3(vector.x, vector.y, vector.z);
 		// Skips near-zero vectors, for which LookRotation has no usable direction.
 		if (vector2.sqrMagnitude > 0.0001f)
 		{

@@ -180,7 +180,7 @@ public class Weather : MonoBehaviour
          {
             outsideWindTargetTarget = new Vector3(
                Random.Range(-0.3f, 0.3f), Random.Range(-0.01f, 0.01f), Random.Range(-0.01f, 0.01f));
-            if (weatherType != WeatherTypes.rain) outsideWindTarget *= 0.5f;
+            if (weatherType != WeatherTypes.rain) outsideWindTargetTarget *= 0.5f;
 
             // Caps the goal's length at maxWindMag.
             if (outsideWindTargetTarget.magnitude > maxWindMag)
@@ -331,6 +331,8 @@ public class Weather : MonoBehaviour
    void OnDestroy()
    {
       Destroy(skyMat);
+      Destroy(rainMat);
+      Destroy(farRainMat);
    }
 
    // Used by wall Rain

@@ -43,6 +43,18 @@ public class RoomTests : GameTest
 		Run("click " + At("Window"));
 		Assert.Equal(trails + 1, Trails());
 
+		// Dragged, a stroke fills the gap between frames with marks about 0.06 apart.
+		Vector3 from = Input.mousePosition, to = from + new Vector3(30, 0, 0);
+		float gap = Vector3.Distance(Camera.main.ScreenToWorldPoint(from), Camera.main.ScreenToWorldPoint(to));
+		trails = Trails();
+		foreach (Vector3 at in new[] { from, to })
+		{
+			Input.SetMouse(at);
+			Input.PressMouse(0);
+			EngineLoop.RunFrame(1f / Player.FramesPerSecond);
+		}
+		Assert.InRange(Trails() - trails, 2 + gap / 0.06f, 3 + gap / 0.06f);
+
 		Run("press ChangeRoomView.NextRoom");
 		Assert.Equal(0, General.roomID);
 		Assert.Contains("\"Cardboard Box\" #3", screen);

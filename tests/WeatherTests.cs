@@ -19,13 +19,16 @@ public class WeatherTests : GameTest
 	static void Near(float expected, float actual) => Assert.InRange(actual, expected - 0.05f, expected + 0.05f);
 
 	// J18: the rain and sun cheats blend sky, light and rain sound over six seconds; wind comes in
-	// through raised panes; ambient and master volumes follow the windows and the sfx setting.
+	// through raised panes and a candle's flame leans into it; ambient and master volumes follow the
+	// windows and the sfx setting.
 	[Fact]
 	public void RainAndSunBlendAndAmbienceFollows()
 	{
 		Weather w = Weather.weather;
 		AmbientAudio ambient = Object.FindObjectOfType<AmbientAudio>();
-		Run("click 500 500", "type developer", "type sun", "wait 6");
+		Run("click 500 500", "type needcash");
+		Buy(2, 0);
+		Run("click " + AnchorOn("Window"), "type developer", "type sun", "wait 6");
 		Assert.Contains("\nweather sunny 1.00  rain 0.00  wind 0.00", screen);
 		Assert.True(w.lightSource.color == w.sunnyLightColor);
 		Assert.False(ambient.rainAudio.isPlaying);
@@ -51,6 +54,16 @@ public class WeatherTests : GameTest
 			Run("click " + At("Window", window), "set FurnitureView.visualFloatZeroSlider 1");
 		}
 		Assert.True(w.windMag > 0);
+		Transform flame = Object.FindObjectOfType<CandleAnimations>().flame.transform;
+		for (int i = 0; i < 300 && w.windMag < 0.05f; i++) Run("wait 1");
+		float lean = 0;
+		for (int i = 0; i < 30; i++)
+		{
+			Run("wait 0.1");
+			lean = Mathf.Max(lean, (flame.localRotation * Vector3.forward - Vector3.forward).magnitude);
+			Assert.InRange(flame.localScale.x, 0.8f, 1.2f);
+		}
+		Assert.True(lean > 0.02f);
 		Near(0, Volume(ambient.outdoorsGroup, "OutsideVolume"));
 		Run("type sun", "wait 7");
 		Assert.Equal(0, w.GetRainLerp());
