@@ -113,6 +113,7 @@ public class ArtFurniture : RotateableWallFurniture
         {
             materials.Remove(artMat.GetInstanceID());
             Destroy(artMat);
+            Destroy(artTexture);
         }
     }
     private void OnDestroy()

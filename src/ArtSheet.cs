@@ -11,9 +11,9 @@ public class ArtSheet : MonoBehaviour{
         int itemPerColumn = (int)traits["ForegroundObjPerColumn"];
         float itemSpacingX = (float)traits["ForegroundObjSpacingX"]; 
         float itemSpacingY = (float)traits["ForegroundObjSpacingY"]; 
-        // Moves the grid back by half its span; with 4 items at spacing 1 the items sit at -2, -1,
-        // 0 and 1.
-        Vector3 itemCornerOffset = new Vector3(itemSpacingX*itemPerRow, itemSpacingY*itemPerColumn)*-0.5f;
+        // Moves the grid back by half its span; with 4 items at spacing 1 the items sit at -1.5,
+        // -0.5, 0.5 and 1.5.
+        Vector3 itemCornerOffset = new Vector3(itemSpacingX*(itemPerRow-1), itemSpacingY*(itemPerColumn-1))*-0.5f;
         Vector3 itemScale = new Vector3((float)traits["ForegroundObjScaleX"],(float)traits["ForegroundObjScaleY"], (float)traits["ForegroundObjScaleZ"]);
 
         for (int _x = 0; _x < itemPerRow; _x++){

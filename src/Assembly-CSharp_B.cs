@@ -382,6 +382,12 @@ public class InventoryItemButton : MonoBehaviour
     }
     public void AssignImage(RenderTexture tex)
     {
+        // A button destroyed while its request waited releases the texture itself.
+        if (this == null)
+        {
+            Destroy(tex);
+            return;
+        }
         plantPreview = tex;
         if (rawImg != null)
         {

@@ -266,7 +266,7 @@ public class HUD : MonoBehaviour
             // This local hides the static imageFilename field, so the chosen name is never stored
             // there.
             string imageFilename = "plantdaddy-screenshot";
-            if (File.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "/" + imageFilename + ".jpg"))
+            if (File.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "/" + imageFilename + ".png"))
             {
                 // Numbered suffixes start at 1 and the first free name is used, so earlier
                 // screenshots are not overwritten.
@@ -275,10 +275,9 @@ public class HUD : MonoBehaviour
                 {
                     i++;
                     imageFilename = "plantdaddy-screenshot-" + i;
-                } while (File.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "/" + imageFilename + ".jpg"));
+                } while (File.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "/" + imageFilename + ".png"));
             }
-            // The bytes are PNG-encoded even though the file is given a .jpg extension.
-            File.WriteAllBytes(Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "/" + imageFilename + ".jpg", bytes);
+            File.WriteAllBytes(Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "/" + imageFilename + ".png", bytes);
         }
 
         // Restoring sets every item in stuffToHide active; Update then re-hides them if a popup is

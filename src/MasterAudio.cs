@@ -11,7 +11,7 @@ public class MasterAudio : MonoBehaviour
 
     private void Awake()
     {
-        masterGroup.audioMixer.SetFloat("MasterVolume", 0);
+        masterGroup.audioMixer.SetFloat("MasterVolume", -80);
     }
 
     private void Update()

@@ -15,9 +15,8 @@ public class MeshHelper : MonoBehaviour
         Mesh mesh = GetComponent<MeshFilter>().sharedMesh;
 
         float maxMag = 0;
-        float maxZ = 0;
-        // minZ starts at 1, so a mesh with all z above 1 still reports 1.
-        float minZ = 1f;
+        float maxZ = Mathf.NegativeInfinity;
+        float minZ = Mathf.Infinity;
 
         foreach (var v in mesh.vertices)
         {
