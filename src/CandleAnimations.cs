@@ -52,7 +52,7 @@ public class CandleAnimations : MonoBehaviour{
 
 
 
-        Vector3 windDirectionOfFlame = new Vector3(Weather.weather.windVelocity.x, Weather.weather.windVelocity.y,Weather.weather.windVelocity.z);
+        Vector3 windDirectionOfFlame = Weather.weather.windVelocity;
         if(windDirectionOfFlame.sqrMagnitude > 0.0001f){
         	// The tiny offset avoids a zero look direction.
         	Quaternion windRotation = Quaternion.LookRotation(windDirectionOfFlame  + Vector3.one*0.000001f, Vector3.up);

@@ -97,7 +97,7 @@ void FindComponents()
 
     void ApplyWind()
     {
-        Vector3 newOrientation = new Vector3(Weather.weather.windVelocity.x, Weather.weather.windVelocity.y, Weather.weather.windVelocity.z);
+        Vector3 newOrientation = Weather.weather.windVelocity;
         // The blend weight runs from 0 to windMag as the sine cycles. windOffset shifts each
         // leaf's phase by up to one full cycle.
         if(newOrientation.sqrMagnitude > 0.0001f)

@@ -21,7 +21,7 @@ public class MoveInWind : MonoBehaviour
 	{
 		float num = (insideOnly ? Weather.weather.windMag : Weather.weather.outsideWindMag);
 		Vector3 vector = (insideOnly ? Weather.weather.windVelocity : Weather.weather.outsideWindVelocity);
-		Vector3 vector2 = new Vector3(vector.x, vector.y, vector.z);
+		Vector3 vector2 = vector;
 		// Skips near-zero vectors, for which LookRotation has no usable direction.
 		if (vector2.sqrMagnitude > 0.0001f)
 		{
