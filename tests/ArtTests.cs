@@ -7,7 +7,7 @@ public class ArtTests : GameTest
 {
 	static Texture Baked(ArtFurniture a) => (Texture)typeof(ArtFurniture).GetField("artTexture", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(a);
 
-	// J17: a bought poster hangs on the wall; recolouring and rerolling bake a new picture and are saved.
+	// A bought poster hangs on the wall; recolouring and rerolling bake a new picture and are saved.
 	[Fact]
 	public void BuyRecolourAndRerollArt()
 	{

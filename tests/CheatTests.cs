@@ -7,7 +7,7 @@ public class CheatTests : GameTest
 {
 	(int, int) Money => (General.leaves, General.blossoms);
 
-	// J20: needcash pays once a save; developer mode turns the dev keys and words on and off.
+	// The needcash cheat pays once a save; developer mode turns the dev keys and words on and off.
 	[Fact]
 	public void CheatWordsAndDevKeys()
 	{

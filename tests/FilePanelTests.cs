@@ -13,7 +13,7 @@ public class FilePanelTests : GameTest
 		return Run(command);
 	}
 
-	// J21: the five samples save a text and a red 100x100 PNG, and open one text, several texts and an image.
+	// The five samples save a text and a red 100x100 PNG, and open one text, several texts and an image.
 	[Fact]
 	public void SamplesSaveAndOpenFiles()
 	{

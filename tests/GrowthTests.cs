@@ -6,7 +6,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-// J6: grow a plant: growth by light, watering, prizes, warnings, growth while the game was closed.
+// Grow a plant: growth by light, watering, prizes, warnings, growth while the game was closed.
 public class GrowthTests : GameTest
 {
 	static PlantAndPot Plant(int id) => PlantAndPot.Find(id);

@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// J9: the HUD.
+// The HUD.
 public class HudTests : GameTest
 {
 	public HudTests() { ClearPhotoFlags(); }

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J12: the inventory.
+// The inventory.
 public class InventoryTests : GameTest
 {
 	static InventoryItemButton[] Buttons() => Player.Actives(typeof(InventoryItemButton)).Cast<InventoryItemButton>().ToArray();

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J10, J11: the nursery studies a plant, or grows one from a seed code.
+// The nursery studies a plant, or grows one from a seed code.
 public class NurseryTests : GameTest
 {
 	static Nursery Nursery => (Nursery)Furniture.AllFurniture().Single(f => f is Nursery);
@@ -28,7 +28,7 @@ public class NurseryTests : GameTest
 		return InputView.inputView.submitButton.disabled + " " + InputView.inputView.validationText.text;
 	}
 
-	// J10: 10 blossoms paid; a game minute later the plant is scanned, PlantInfoView shows its seed code
+	// 10 blossoms paid; a game minute later the plant is scanned, PlantInfoView shows its seed code
 	// and rare traits, CopySeed copies the code, and the plant can't be studied again.
 	[Fact]
 	public void StudyAPlant()
@@ -52,7 +52,7 @@ public class NurseryTests : GameTest
 		Assert.Equal(970, General.blossoms);
 	}
 
-	// J11: a bad code is refused, a good one names the plant and its price; once paid, after 1.5 game
+	// A bad code is refused, a good one names the plant and its price; once paid, after 1.5 game
 	// minutes the plant of that type and seed stands on the nursery.
 	[Fact]
 	public void GrowFromASeed()

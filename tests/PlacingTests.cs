@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J4: place and move furniture; J5: place and move plants and decorations.
+// Place and move furniture; place and move plants and decorations.
 public class PlacingTests : GameTest
 {
 	static FurnitureData Furn(int id) => SaveLoad.gameState.furnitureData.Single(f => f.id == id);

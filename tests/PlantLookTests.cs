@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// J7: a plant's look, its rare traits, the reroll cheat; and the seed code that a plant's scan shows.
+// A plant's look, its rare traits, the reroll cheat; and the seed code that a plant's scan shows.
 public class PlantLookTests : GameTest
 {
 	PlantAndPot BuyPlant()

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-// J13: quests and the to-do list.
+// Quests and the to-do list.
 public class QuestTests : GameTest
 {
 	// A fourth piece of furniture in the room brings the to-do list.

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J14: rooms and the bathroom.
+// Rooms and the bathroom.
 public class RoomTests : GameTest
 {
 	static FurnitureData Record(int id) => SaveLoad.gameState.furnitureData.Single(f => f.id == id);

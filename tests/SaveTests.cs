@@ -6,7 +6,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-// J2: save and load: the file, the backup, the 1.0 migration, the newer-version warning, the load-problem path.
+// Save and load: the file, the backup, the 1.0 migration, the newer-version warning, the load-problem path.
 public class SaveTests : GameTest
 {
 	string Data(string name) => Path.Combine(dir, "data", name);

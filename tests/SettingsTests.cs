@@ -16,7 +16,7 @@ public class SettingsTests : GameTest
 		return db;
 	}
 
-	// J19: watermark, plant tags, full screen, volume and window size are saved and applied, and
+	// Watermark, plant tags, full screen, volume and window size are saved and applied, and
 	// applied and shown again after a restart.
 	[Fact]
 	public void SettingsAreSavedAndApplied()

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J3: the shop.
+// The shop.
 public class ShopTests : GameTest
 {
 	string Buy(int i) => Run("press ShopItemButton[" + i + "].Select", "press ShopItemButton[" + i + "].Select");

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J1: start a game.
+// Start a game.
 public class StartTests : GameTest
 {
 	[Fact]

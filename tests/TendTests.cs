@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J8: tend a plant: pot colour, size, style, rotation and name, saved; the tag shows the name.
+// Tend a plant: pot colour, size, style, rotation and name, saved; the tag shows the name.
 public class TendTests : GameTest
 {
 	[Fact]

@@ -5,7 +5,7 @@ public class TutorialTests : GameTest
 {
 	static int[] Active() => TutorialControl.activeTutorials.Select(t => t.tutorialData.id).OrderBy(i => i).ToArray();
 
-	// J22: the tutorials load with the save; dev key Y skips the active ones, and they stay done.
+	// The tutorials load with the save; dev key Y skips the active ones, and they stay done.
 	[Fact]
 	public void TutorialsLoadAndSkip()
 	{

@@ -18,7 +18,7 @@ public class WeatherTests : GameTest
 
 	static void Near(float expected, float actual) => Assert.InRange(actual, expected - 0.05f, expected + 0.05f);
 
-	// J18: the rain and sun cheats blend sky, light and rain sound over six seconds; wind comes in
+	// The rain and sun cheats blend sky, light and rain sound over six seconds; wind comes in
 	// through raised panes and a candle's flame leans into it; ambient and master volumes follow the
 	// windows and the sfx setting.
 	[Fact]

@@ -2,12 +2,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J15, J16: windows and decorations.
+// Windows and decorations.
 public class WindowAndDecorationTests : GameTest
 {
 	static PlantAndPot Plant => PlantAndPot.AllPlantAndPots().Single();
 
-	// J15: the pane slider raises the lower pane and is saved; the window's close button boards it up,
+	// The pane slider raises the lower pane and is saved; the window's close button boards it up,
 	// puts out its light ray and leaves the plant on its sill without light; its open button brings the light back.
 	[Fact]
 	public void PaneAndOpenClose()
@@ -50,7 +50,7 @@ public class WindowAndDecorationTests : GameTest
 		Assert.All(window.plantAnchors, a => Assert.True(a.gameObject.activeSelf));
 	}
 
-	// J16: a lamp lights a plant in its cast until switched off by its own switch, which no other
+	// A lamp lights a plant in its cast until switched off by its own switch, which no other
 	// decoration shows; a doodad's colour is shown and saved.
 	[Fact]
 	public void LampLightsPlantAndDoodadColour()
