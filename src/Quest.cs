@@ -80,11 +80,11 @@ public class Quest {
   /// <summary>
   /// Takes phase first and id second, the reverse of the field order above, and reward last.
   /// </summary>
-  public Quest(int _phse, int _id, string _des, int _rwrd) {
-    phase = _phse;
+  public Quest(int _phase, int _id, string _description, int _reward) {
+    phase = _phase;
     id = _id;
-    description = _des;
-    reward = _rwrd;
+    description = _description;
+    reward = _reward;
   }
 
   /// <summary>
@@ -172,7 +172,10 @@ public class Quest {
         return PlantAndPot.AllPlantAndPots().Where(x => x.rareTraitCount > 3).Count() > 0;
       // Unlisted ids log a message and return false, so a catalogue entry without a case here can
       // never complete.
-      default: Debug.Log("unknown quest id " + id); return false;}
+      default:
+        Debug.Log("unknown quest id " + id);
+        return false;
+    }
   }
 
   /// <summary>
@@ -180,13 +183,15 @@ public class Quest {
   /// progress of 1 or more. With 3 stages, stage 3 at 0.9 fails and stage 3 at 1.0 passes. If no
   /// types are given, nothing matches and the result is false.
   /// </summary>
-  private bool FullyGrownPlantOfType(params Plant.PlantType[] args) {
-    foreach (PlantAndPot node in PlantAndPot.AllPlantAndPots()) {
-      if (args.Contains(node.plantAndPotData.plantType)) {
-        if (node.plantAndPotData.growthStage > node.GrowthStageCount() ||
-          (node.plantAndPotData.growthStage == node.GrowthStageCount() && node.plantAndPotData.growthStageProgress >= 1.0f)) {
-        return true;
-      }}}
+  private bool FullyGrownPlantOfType(params Plant.PlantType[] types) {
+    foreach (PlantAndPot plantAndPot in PlantAndPot.AllPlantAndPots()) {
+      if (types.Contains(plantAndPot.plantAndPotData.plantType)) {
+        if (plantAndPot.plantAndPotData.growthStage > plantAndPot.GrowthStageCount() ||
+          (plantAndPot.plantAndPotData.growthStage == plantAndPot.GrowthStageCount() && plantAndPot.plantAndPotData.growthStageProgress >= 1.0f)) {
+          return true;
+        }
+      }
+    }
     return false;
   }
 
@@ -233,9 +238,9 @@ public class Quest {
   /// </summary>
   public static string GetStoryQuest(bool top)
   {
-    int cmpltd = SaveLoad.gameState.generalData.questsClaimed.Count;
-    if (top) return "• " + storyQuests[2*Mathf.CeilToInt(cmpltd/2.0f)];
-    return "• " + storyQuests[2*Mathf.FloorToInt(cmpltd/2.0f) + 1];
+    int claimedCount = SaveLoad.gameState.generalData.questsClaimed.Count;
+    if (top) return "• " + storyQuests[2*Mathf.CeilToInt(claimedCount/2.0f)];
+    return "• " + storyQuests[2*Mathf.FloorToInt(claimedCount/2.0f) + 1];
   }
 
 }

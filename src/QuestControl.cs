@@ -31,10 +31,10 @@ public class QuestControl : MonoBehaviour
 
   public void LoadActiveQuests() {
     activeQuests = new List<Quest>();
-    foreach (int x in SaveLoad.gameState.generalData.questsActive) {
+    foreach (int questId in SaveLoad.gameState.generalData.questsActive) {
         // Find returns the shared catalogue instances, so later Contains checks on activeQuests
         // match by reference. An unknown saved id adds null.
-        activeQuests.Add(Quest.quests.Find(y => y.id == x));
+        activeQuests.Add(Quest.quests.Find(quest => quest.id == questId));
     }
   }
 
@@ -95,15 +95,15 @@ public class QuestControl : MonoBehaviour
   /// Returns true only when such a slot exists and another quest is available to fill it.
   /// </summary>
   public bool NewQuestAvailable(out int replaceThisIndex) { // check if there is a claimed quest
-    bool qA = false;
+    bool claimedSlotFound = false;
     replaceThisIndex = -1;
     for (int i = 0; i < activeQuests.Count; i++) {
       if (CompleteAndClaimedQuest(activeQuests[i].id)) {
-        qA = true; replaceThisIndex = i;
+        claimedSlotFound = true; replaceThisIndex = i;
         break;
       }
     }
-    if (!qA) return false;
+    if (!claimedSlotFound) return false;
     return GetNextAvailableQuest() != null;
   }
 
@@ -125,9 +125,9 @@ public class QuestControl : MonoBehaviour
   }
 
   public void SetActiveQuest(Quest quest, int index) {
-    List<int> qA =SaveLoad.gameState.generalData.questsActive;
-    qA[index] = quest.id;
-    SaveLoad.gameState.generalData.questsActive = qA; SaveLoad.Save();
+    List<int> activeIds =SaveLoad.gameState.generalData.questsActive;
+    activeIds[index] = quest.id;
+    SaveLoad.gameState.generalData.questsActive = activeIds; SaveLoad.Save();
     LoadActiveQuests();
   }
 
@@ -136,14 +136,14 @@ public class QuestControl : MonoBehaviour
   /// questsComplete first.
   /// </summary>
   public static void CompleteQuest(int id) {
-    List<int> qC = SaveLoad.gameState.generalData.questsComplete;
-    qC.Add(id);
-    SaveLoad.gameState.generalData.questsComplete = qC; SaveLoad.Save();
+    List<int> completedIds = SaveLoad.gameState.generalData.questsComplete;
+    completedIds.Add(id);
+    SaveLoad.gameState.generalData.questsComplete = completedIds; SaveLoad.Save();
   }
 
   public static void ClaimQuest(int id) {
-    List<int> qC = SaveLoad.gameState.generalData.questsClaimed;
-    qC.Add(id);
-    SaveLoad.gameState.generalData.questsClaimed = qC; SaveLoad.Save();
+    List<int> claimedIds = SaveLoad.gameState.generalData.questsClaimed;
+    claimedIds.Add(id);
+    SaveLoad.gameState.generalData.questsClaimed = claimedIds; SaveLoad.Save();
   }
 }

@@ -21,11 +21,11 @@ public class QuestText : MonoBehaviour
     private float fadeOutStart, fadeOutEnd, crossOutStart, crossOutEnd;
     private void Update() {
       if (Time.time < fadeOutEnd) {
-        float fO = Mathf.Clamp01((Time.time-fadeOutStart)/(fadeOutEnd-fadeOutStart));
-        // Alpha falls from 1 to 0 over the first half and rises back to 1 over the second. At fO
+        float fadeProgress = Mathf.Clamp01((Time.time-fadeOutStart)/(fadeOutEnd-fadeOutStart));
+        // Alpha falls from 1 to 0 over the first half and rises back to 1 over the second. At fadeProgress
         // 0.25 or 0.75 the alpha is 0.5.
-        float a2 = fO < 0.5f ? 1.0f-fO*2.0f : 2.0f*(fO-0.5f);
-        txt.color = H.ColorWAlpha(txt.color, a2);
+        float alpha = fadeProgress < 0.5f ? 1.0f-fadeProgress*2.0f : 2.0f*(fadeProgress-0.5f);
+        txt.color = H.ColorWAlpha(txt.color, alpha);
       }
       else txt.color = H.ColorWAlpha(txt.color, 1.0f);
       if (claimed) {
@@ -35,9 +35,8 @@ public class QuestText : MonoBehaviour
           float p = Mathf.Clamp01((Time.time-crossOutStart)/(crossOutEnd-crossOutStart));
           // Strikes through fraction p of the text before the first '<', so no tag is split. With
           // '<' at 20 and p = 0.5, the closing tag goes in at 10.
-          int ind = Mathf.RoundToInt((baseText.Contains("<") ? baseText.IndexOf('<') : baseText.Length)*p);
-          txt.text = baseText.Insert(ind, "</s>");
-          txt.text = "<s>" + txt.text;
+          int strikeEnd = Mathf.RoundToInt((baseText.Contains("<") ? baseText.IndexOf('<') : baseText.Length)*p);
+          txt.text = "<s>" + baseText.Insert(strikeEnd, "</s>");
           return;
       }
       else {

@@ -289,14 +289,14 @@ public class Randomizer : MonoBehaviour {
         break;
 
       case randomTypes.colorOptions:
-        valueColorOptions = (Color)MapItemFromList(optionsColorOptions, GetRandomValFromArray(0)); ;
+        valueColorOptions = (Color)MapItemFromList(optionsColorOptions, GetRandomValFromArray(0));
         break;
 
       case randomTypes.integerRangeArray:
         listCount = MapIntInRange(minLengthIntRangeArray, maxLengthIntRangeArray, randomVals[0]);
         valueIntRangeArray = new List<int>();
         for (int i = 0; i < listCount + 1; i++) {
-          valueIntRangeArray.Add(MapIntInRange(minValueIntRangeArray, maxValueIntRangeArray, GetRandomValFromArray((i + 1))));
+          valueIntRangeArray.Add(MapIntInRange(minValueIntRangeArray, maxValueIntRangeArray, GetRandomValFromArray(i + 1)));
         }
         break;
 
@@ -343,13 +343,13 @@ public class Randomizer : MonoBehaviour {
         float totalOdds = 0;
         foreach (float val in oddsRandomizerOdds)
           totalOdds += val;
-        float randomPosedOdd = MapFloatInRange(0f, totalOdds, GetRandomValFromArray(0));
+        float roll = MapFloatInRange(0f, totalOdds, GetRandomValFromArray(0));
 
-        float aggregator = 0;
+        float cumulativeOdds = 0;
         for (int i = 0; i < randomizersRandomizerOdds.Count; i++) {
-          aggregator += oddsRandomizerOdds[i];
+          cumulativeOdds += oddsRandomizerOdds[i];
           // Uses <= so that a roll of exactly 0 picks the first entry with nonzero odds.
-          if (randomPosedOdd <= aggregator) {
+          if (roll <= cumulativeOdds) {
             valueRandomizerOdds = randomizersRandomizerOdds[i];
             break;
           }
@@ -403,9 +403,7 @@ public class Randomizer : MonoBehaviour {
       case randomTypes.randomizerOdds:
         // Returns the picked child's value, so that child must already have had its own value set.
         // GetValue on this component throws if no child was picked.
-        var result = valueRandomizerOdds.GetValue();
-        valueRandomizerOdds.GetValue();
-        return result;
+        return valueRandomizerOdds.GetValue();
       case randomTypes.vector3:
         return vector3Value;
       case randomTypes.textureOptions:
@@ -462,7 +460,7 @@ public class Randomizer : MonoBehaviour {
   /// <summary>
   /// Needs a non-empty list. An empty list gives index 0 with nothing in it.
   /// </summary>
-  private System.Object MapItemFromList<T>(List<T> list, float val) {
+  private object MapItemFromList<T>(List<T> list, float val) {
     return list[MapIntInRange(0, list.Count - 1, val)];
   }
 
@@ -472,13 +470,13 @@ public class Randomizer : MonoBehaviour {
   /// </summary>
   public bool IsRare() {
     switch (randomType) {
-      case (randomTypes.randomizerOdds):
+      case randomTypes.randomizerOdds:
         // IndexOf returns -1 when nothing has been picked, and the lookup that follows would then
         // throw.
-        int odds = randomizersRandomizerOdds.IndexOf(valueRandomizerOdds);
-        var odd = oddsRandomizerOdds[odds];
-        foreach (var op in oddsRandomizerOdds) {
-          if (op < odd) { //found smaller numbth
+        int pickedIndex = randomizersRandomizerOdds.IndexOf(valueRandomizerOdds);
+        var pickedOdds = oddsRandomizerOdds[pickedIndex];
+        foreach (var otherOdds in oddsRandomizerOdds) {
+          if (otherOdds < pickedOdds) { //found smaller numbth
             return false;
           }
         }

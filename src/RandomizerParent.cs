@@ -7,12 +7,12 @@ using UnityEngine;
 public class RandomizerParent : MonoBehaviour
 {
     public GameObject AddRandomizer() {
-      int m = -1;
-      foreach (Randomizer x in GetComponentsInChildren<Randomizer>()) {
-        if (x.order > m) m = x.order;
+      int highestOrder = -1;
+      foreach (Randomizer randomizer in GetComponentsInChildren<Randomizer>()) {
+        if (randomizer.order > highestOrder) highestOrder = randomizer.order;
       }
       GameObject go = new GameObject();
-      go.AddComponent<Randomizer>().order = m+1;
+      go.AddComponent<Randomizer>().order = highestOrder+1;
       go.transform.parent = transform; return go;
     }
 }

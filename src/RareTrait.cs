@@ -21,7 +21,7 @@ public static class RareTrait {
   /// the wrong type throws instead of returning false.
   /// </summary>
   public static bool CheckRareTrait(traits trait, Plant plant) {
-    Dictionary<string, System.Object> primaryTraits = plant.primaryTraits;
+    Dictionary<string, object> primaryTraits = plant.primaryTraits;
     switch (trait) {
       case traits.flowerPetalHasTwoColors:
         // A two-colour flag alone is not enough. The alternate colour must also differ from the

@@ -22,6 +22,6 @@ public class Room : MonoBehaviour
   }
 
   void EnableChildren(bool val) {
-    foreach (GameObject node in roomObjects) node.SetActive(val);
+    foreach (GameObject roomObject in roomObjects) roomObject.SetActive(val);
   }
 }

@@ -139,7 +139,7 @@ public class TaskFurnitureData : FurnitureData
     // This is where you cycle out SaveData entries with new properties
     public static Dictionary<string, string> NewGenericTimeFurnitureData()
     {
-        Dictionary<string, string> newSaveDataFurniture = new Dictionary<string, string> {
+        return new Dictionary<string, string> {
             // FurnitureData
             ["roomID"] = "MUST RESET",
             ["anchorID"] = "-1",
@@ -160,8 +160,6 @@ public class TaskFurnitureData : FurnitureData
             // flags
             ["static"] = "False",
         };
-
-        return newSaveDataFurniture;
     }
 
     #region Properties
@@ -180,17 +178,17 @@ public class TaskFurnitureData : FurnitureData
     }
 
     // task last check time
-    public System.DateTime taskLastCheckTime
+    public DateTime taskLastCheckTime
     {
         get
         {
             try
             {
-                return System.DateTime.Parse(data["taskLastCheckTime"], CultureInfo.InvariantCulture);
+                return DateTime.Parse(data["taskLastCheckTime"], CultureInfo.InvariantCulture);
             }
-            catch (System.Exception)
+            catch (Exception)
             {
-                return System.DateTime.Now;
+                return DateTime.Now;
             }
         }
         set { data["taskLastCheckTime"] = value.ToString(CultureInfo.InvariantCulture); }

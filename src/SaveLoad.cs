@@ -23,7 +23,7 @@ public class SaveLoad : MonoBehaviour
 
     public string gameStatePath = "/gameState.gd";
     public string backupPath = "/gameState-backup.gd";
-    public DateTime lastBackupTime = System.DateTime.Now;
+    public DateTime lastBackupTime = DateTime.Now;
     private static int backupMinutes = 5;
 
     public static GameState gameState;
@@ -49,7 +49,7 @@ public class SaveLoad : MonoBehaviour
     public static void Save()
     {
         saveLoad._Save();
-        if (System.DateTime.Now > saveLoad.lastBackupTime.AddMinutes(backupMinutes))
+        if (DateTime.Now > saveLoad.lastBackupTime.AddMinutes(backupMinutes))
         {
             saveLoad._Save(true);
         }
@@ -71,18 +71,16 @@ public class SaveLoad : MonoBehaviour
     {
         gameState.ClearInCurrentRoomData();
 
-        List<Focusable> _focusables = Focusable.All();
-
-        foreach (Focusable child in _focusables)
+        foreach (Focusable focusable in Focusable.All())
         {
-            if (child.SaveMe())
+            if (focusable.SaveMe())
             {
                 // Always save items who are in this room
                 // This includes items in the game inventory as their saveData.roomeID
                 // was set when they were taken out of a room
-                if (child.saveData.roomID == gameState.generalData.roomID || child.saveData.SaveIfNotInRoom())
+                if (focusable.saveData.roomID == gameState.generalData.roomID || focusable.saveData.SaveIfNotInRoom())
                 {
-                    child.SaveObj();
+                    focusable.SaveObj();
                 }
             }
         }
@@ -90,9 +88,9 @@ public class SaveLoad : MonoBehaviour
         if (backup)
         {
             Debug.Log("backing up");
-            lastBackupTime = System.DateTime.Now;
+            lastBackupTime = DateTime.Now;
             WriteGameStateToFile(PersistentDataPath("1.1") + backupPath);
-        };
+        }
 
         if (Application.platform == RuntimePlatform.WebGLPlayer)
         {
@@ -130,17 +128,17 @@ public class SaveLoad : MonoBehaviour
             specificPath = PersistentDataPath("1.1") + gameStatePath;
         }
 
-        gameState = FindGameStateAtPath(ref bf, specificPath);
+        gameState = FindGameStateAtPath(bf, specificPath);
         // also check for previous game states in previous persistancedatapaths
         if (gameState == null)
         {
-            gameState = FindGameStateAtPath(ref bf, PersistentDataPath("1.0") + gameStatePath);
+            gameState = FindGameStateAtPath(bf, PersistentDataPath("1.0") + gameStatePath);
         }
 
         // A save that is there but can't be read, or a backup that isn't there, is not erased
         // unasked: the player is offered the backup, then to erase the save or quit.
         bool unreadable = gameState == null && !forceNewGame && (loadBackup || File.Exists(specificPath));
-        if (gameState == null | forceNewGame)
+        if (gameState == null || forceNewGame)
         {
             if (!unreadable)
             {
@@ -186,7 +184,7 @@ public class SaveLoad : MonoBehaviour
         }
     }
 
-    private GameState FindGameStateAtPath(ref BinaryFormatter bf, string path)
+    private GameState FindGameStateAtPath(BinaryFormatter bf, string path)
     {
         if (File.Exists(path))
         {
@@ -194,8 +192,7 @@ public class SaveLoad : MonoBehaviour
             {
                 using (FileStream file = File.Open(path, FileMode.Open))
                 {
-                    GameState returnvalue = (GameState)bf.Deserialize(file);
-                    return returnvalue;
+                    return (GameState)bf.Deserialize(file);
                 }
             }
             catch (Exception)
@@ -260,23 +257,23 @@ public class SaveLoad : MonoBehaviour
 
     private void MigrationCheck(string saveVersion)
     {
-        string[] _saveVersion = saveVersion.Split('.');
-        int majorVersion = int.Parse(_saveVersion[0]);
-        if (majorVersion < 1 || (majorVersion == 1 && int.Parse(_saveVersion[1]) < 1))
+        string[] versionParts = saveVersion.Split('.');
+        int majorVersion = int.Parse(versionParts[0]);
+        if (majorVersion < 1 || (majorVersion == 1 && int.Parse(versionParts[1]) < 1))
         {
             Debug.Log("MIGRATING TO 1.1.0 previous version (" + saveVersion + ")");
             Debug.Log("ADDING 'STATIC' KEY TO ALL SAVE DATA");
-            foreach (var furiture in gameState.furnitureData)
+            foreach (var furniture in gameState.furnitureData)
             {
-                if (furiture.subType == "Window")
+                if (furniture.subType == "Window")
                 {
-                    furiture.data["static"] = "True";
+                    furniture.data["static"] = "True";
                 } 
                 else 
                 {
-                    furiture.data["static"] = "False";
+                    furniture.data["static"] = "False";
                 }
-                furiture.data["visualBoolZero"] = "False";
+                furniture.data["visualBoolZero"] = "False";
             }
             foreach (var plant in gameState.plantData)
             {

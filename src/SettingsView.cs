@@ -125,18 +125,18 @@ public class SettingsView : View
         MemoryStream ms = new MemoryStream();
         bf.Serialize(ms, SaveLoad.gameState);
 
-        string name = "plantdaddy";
-        if (File.Exists(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/" + name + ".savegame"))
+        string fileName = "plantdaddy";
+        if (File.Exists(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/" + fileName + ".savegame"))
         {
             int i = 0;
             do{
                 ++i;
-                name = "plantdaddy-" + i;
-            }while(File.Exists(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/" + name + ".savegame"));
+                fileName = "plantdaddy-" + i;
+            }while(File.Exists(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/" + fileName + ".savegame"));
         }
         
-        File.WriteAllBytes(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/" + name + ".savegame", ms.ToArray());
-        ConfirmationView.confirmationView.Reveal("Saved your game to "+ System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/" + name + ".savegame.", null, null);
+        File.WriteAllBytes(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/" + fileName + ".savegame", ms.ToArray());
+        ConfirmationView.confirmationView.Reveal("Saved your game to "+ System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/" + fileName + ".savegame.", null, null);
     }
 
     public void SwitchToShop()
