@@ -87,7 +87,7 @@ public class Stem : Branchable
     /// Builds the mesh and all children once; later calls return at once because of the generated
     /// flag.
     /// </summary>
-    public void Generate(Plant plante, Stem parentSteme, BranchingPattern pattern, float growthT)
+    public void Generate(Plant _plant, Stem _parentStem, BranchingPattern pattern, float growthT)
     {
         if (generated)
         {
@@ -96,9 +96,9 @@ public class Stem : Branchable
 
         generated = true;
 
-        plant = plante;
+        plant = _plant;
 
-        parentStem = parentSteme;
+        parentStem = _parentStem;
 
         branchingPattern = pattern;
 
@@ -125,7 +125,7 @@ public class Stem : Branchable
             growthValue *= plant.growthTime;
         }
 
-        growthTime = Mathf.Clamp01(growthValue + plante.GetHandyRandomAndIterate() * plante.offsetTimeMod);
+        growthTime = Mathf.Clamp01(growthValue + _plant.GetHandyRandomAndIterate() * _plant.offsetTimeMod);
 
         // Floor keeps growthTime nonzero because rTime and nTime divide by it.
         if (growthTime < 0.001f)
@@ -144,11 +144,11 @@ public class Stem : Branchable
 
         GenerateSpline();
 
-        List<float> allSplineTimesOld = new List<float>(bezierSpline.GetEvenlySpacedTimes(branchingPattern.stemSlicesPerUnit));
+        List<float> evenlySpacedTimes = new List<float>(bezierSpline.GetEvenlySpacedTimes(branchingPattern.stemSlicesPerUnit));
 
         // With curlGrowthPattern the ungrown times are kept so the tip can be drawn as a curl;
         // otherwise the mesh stops at growthTime.
-        List<float> allSplineTimes = allSplineTimesOld.Where(x => plant.curlGrowthPattern || x <= growthTime).ToList();
+        List<float> allSplineTimes = evenlySpacedTimes.Where(x => plant.curlGrowthPattern || x <= growthTime).ToList();
         // growthTime is added twice so the ring loop, which needs two look-ahead times, reaches
         // the exact grown end.
         if (allSplineTimes.Count > 0 && allSplineTimes[allSplineTimes.Count - 1] <= growthTime)
@@ -157,8 +157,8 @@ public class Stem : Branchable
             allSplineTimes.Add(growthTime);
         }
 
-        GameObject g = new GameObject();
-        g.transform.parent = transform;
+        GameObject segmentHolder = new GameObject();
+        segmentHolder.transform.parent = transform;
 
         int stemFaceCount = branchingPattern.stemFaceCount;
         List<Vector3> verts = new List<Vector3>();
@@ -191,9 +191,9 @@ public class Stem : Branchable
             baseUp = Vector3.Cross(baseDir, bezierSpline.GetDirection(allSplineTimes[closestBeforeIndex])).normalized;
             // This overwrites the cross product above, so the curl plane always uses world up.
             baseUp = Vector3.up * 0.5f;
-            cStart = basePos;
-            cDr = baseDir.normalized;
-            ctan = baseUp.normalized;
+            curlStart = basePos;
+            curlDirection = baseDir.normalized;
+            curlUp = baseUp.normalized;
 
         }
 
@@ -223,10 +223,10 @@ public class Stem : Branchable
                 float nextInterpolator = (next - curlT) / (1 - curlT);
 
                 float flattening = Mathf.Lerp(0, flatten, curInterpolator);
-                Vector3 overhangExtra = ((baseDir / 2 - baseDir * Mathf.Sin(flattening + Mathf.PI / 2) / 2 * (1 - curInterpolator) - baseUp / 2 + baseUp * Mathf.Sin(-flattening * 0.5f + Mathf.PI / 2) / 2 * (1 - curInterpolator))) * overhang;
+                Vector3 overhangExtra = (baseDir / 2 - baseDir * Mathf.Sin(flattening + Mathf.PI / 2) / 2 * (1 - curInterpolator) - baseUp / 2 + baseUp * Mathf.Sin(-flattening * 0.5f + Mathf.PI / 2) / 2 * (1 - curInterpolator)) * overhang;
                 
                 float flatteningN = Mathf.Lerp(0, flatten, nextInterpolator);
-                Vector3 overhangExtraN = ((baseDir / 2 - baseDir * Mathf.Sin(flatteningN + Mathf.PI / 2) / 2 * (1 - nextInterpolator) - baseUp / 2 + baseUp * Mathf.Sin(-flatteningN * 0.5f + Mathf.PI / 2) / 2 * (1 - nextInterpolator))) * overhang;
+                Vector3 overhangExtraN = (baseDir / 2 - baseDir * Mathf.Sin(flatteningN + Mathf.PI / 2) / 2 * (1 - nextInterpolator) - baseUp / 2 + baseUp * Mathf.Sin(-flatteningN * 0.5f + Mathf.PI / 2) / 2 * (1 - nextInterpolator)) * overhang;
 
                 
                 posPrev = basePos + overhangExtra;
@@ -264,7 +264,7 @@ public class Stem : Branchable
             {
                 //prevUp is the vector perpendicular to the direction dir
                 float tempAngle = (((float) r + 1) / stemFaceCount) * 360 + lobePatternAngle;
-                Vector3 aroundBasedOnNormalsPrev = (Quaternion.AngleAxis(tempAngle, dirPrev)) * (upPrev.normalized);
+                Vector3 aroundBasedOnNormalsPrev = Quaternion.AngleAxis(tempAngle, dirPrev) * upPrev.normalized;
 
                 float prevLobeBoostAmount;
                 float rMagPrev =
@@ -273,7 +273,7 @@ public class Stem : Branchable
                 prevLobeBoostAmount = Mathf.Pow(prevLobeBoostAmount, 8);
                 rMagPrev *= (1 + branchingPattern.spineBoost * prevLobeBoostAmount);
 
-                Vector3 endWithOffsetPrev = posPrev + (aroundBasedOnNormalsPrev) * rMagPrev;
+                Vector3 endWithOffsetPrev = posPrev + aroundBasedOnNormalsPrev * rMagPrev;
 
                 prevPoints.Add(endWithOffsetPrev);
                 prevNormals.Add(aroundBasedOnNormalsPrev);
@@ -281,7 +281,7 @@ public class Stem : Branchable
                 // The next ring is offset by the cumulative lobe angle so lobes spiral along the
                 // stem.
                 float tempAngleNext = (((float) r + 1) / stemFaceCount) * 360 + lobePatternAngle + branchingPattern.lobePatternCumulativeAngle;
-                Vector3 aroundBasedOnNormalsNext = (Quaternion.AngleAxis(tempAngleNext, dirCur)) * (upNext.normalized);
+                Vector3 aroundBasedOnNormalsNext = Quaternion.AngleAxis(tempAngleNext, dirCur) * upNext.normalized;
 
                 float nextLobeBoostAmount;
                 float rMagNext =
@@ -289,7 +289,7 @@ public class Stem : Branchable
                 nextLobeBoostAmount = Mathf.Pow(nextLobeBoostAmount, 8);
                 rMagNext *= (1 + branchingPattern.spineBoost * nextLobeBoostAmount);
 
-                Vector3 endWithOffsetNext = posNext + (aroundBasedOnNormalsNext) * rMagNext;
+                Vector3 endWithOffsetNext = posNext + aroundBasedOnNormalsNext * rMagNext;
 
 
                 nextPoints.Add(endWithOffsetNext);
@@ -307,20 +307,20 @@ public class Stem : Branchable
             // the index always equals the vertex count.
             for (int t = 0; t < stemFaceCount; t++)
             {
-                int afixThis = t;
-                int afixNext = t + 1;
+                int thisIndex = t;
+                int nextIndex = t + 1;
                 // The last face wraps around to the ring's first vertex.
-                if (afixNext == stemFaceCount) afixNext = 0;
+                if (nextIndex == stemFaceCount) nextIndex = 0;
 
-                verts.Add(prevPoints[afixThis]);
-                verts.Add(prevPoints[afixNext]);
-                verts.Add(nextPoints[afixThis]);
-                var firstTriNormal = prevPoints[afixThis] - prevPoints[afixNext];
-                Vector3 secondTriNormals = prevPoints[afixThis] - nextPoints[afixThis];
-                Vector3 firstTriNormalCross = Vector3.Cross(firstTriNormal, secondTriNormals);
-                normals.Add(firstTriNormalCross);
-                normals.Add(firstTriNormalCross);
-                normals.Add(firstTriNormalCross);
+                verts.Add(prevPoints[thisIndex]);
+                verts.Add(prevPoints[nextIndex]);
+                verts.Add(nextPoints[thisIndex]);
+                var edgeAround = prevPoints[thisIndex] - prevPoints[nextIndex];
+                Vector3 edgeAlong = prevPoints[thisIndex] - nextPoints[thisIndex];
+                Vector3 faceNormal = Vector3.Cross(edgeAround, edgeAlong);
+                normals.Add(faceNormal);
+                normals.Add(faceNormal);
+                normals.Add(faceNormal);
                 tris.Add(tris.Count);
                 tris.Add(tris.Count);
                 tris.Add(tris.Count);
@@ -332,17 +332,17 @@ public class Stem : Branchable
 
                 if (plant.vertexColors)
                 {
-                    vertexColorers.Add(prevVertexColors[afixThis]);
-                    vertexColorers.Add(prevVertexColors[afixNext]);
-                    vertexColorers.Add(nextVertexColors[afixThis]);
+                    vertexColorers.Add(prevVertexColors[thisIndex]);
+                    vertexColorers.Add(prevVertexColors[nextIndex]);
+                    vertexColorers.Add(nextVertexColors[thisIndex]);
                 }
 
-                verts.Add(nextPoints[afixThis]);
-                verts.Add(prevPoints[afixNext]);
-                verts.Add(nextPoints[afixNext]);
-                normals.Add(firstTriNormalCross);
-                normals.Add(firstTriNormalCross);
-                normals.Add(firstTriNormalCross);
+                verts.Add(nextPoints[thisIndex]);
+                verts.Add(prevPoints[nextIndex]);
+                verts.Add(nextPoints[nextIndex]);
+                normals.Add(faceNormal);
+                normals.Add(faceNormal);
+                normals.Add(faceNormal);
                 tris.Add(tris.Count);
                 tris.Add(tris.Count);
                 tris.Add(tris.Count);
@@ -353,13 +353,13 @@ public class Stem : Branchable
 
                 if (plant.vertexColors)
                 {
-                    vertexColorers.Add(nextVertexColors[afixThis]);
-                    vertexColorers.Add(prevVertexColors[afixNext]);
-                    vertexColorers.Add(nextVertexColors[afixNext]);
+                    vertexColorers.Add(nextVertexColors[thisIndex]);
+                    vertexColorers.Add(prevVertexColors[nextIndex]);
+                    vertexColorers.Add(nextVertexColors[nextIndex]);
                 }
             }
 
-            lobePatternAngle = lobePatternAngle + branchingPattern.lobePatternCumulativeAngle;
+            lobePatternAngle += branchingPattern.lobePatternCumulativeAngle;
         }
         
         stemMesh = new Mesh();
@@ -379,30 +379,30 @@ public class Stem : Branchable
         stemSeg.transform.parent = transform;
 
 
-        stemSeg.transform.parent = g.transform;
+        stemSeg.transform.parent = segmentHolder.transform;
         stemSeg.GetComponent<MeshRenderer>().sharedMaterial = stemMaterial;
         
 
 
         // The count scales with length relative to the main stem and is rounded before the substem
         // and fork modifiers, so the result may be fractional.
-        float howManyBranchablesPerUnitLength = Mathf.RoundToInt(branchingPattern.branchPointFrequency *
+        float branchPointCount = Mathf.RoundToInt(branchingPattern.branchPointFrequency *
                                                                  (stemLength / MainStem().stemLength));
 
-        howManyBranchablesPerUnitLength *= isMain ? 1 :
+        branchPointCount *= isMain ? 1 :
             isFork
                 ? branchingPattern.bPFrequencyModSubstemFork
                 : branchingPattern.bPFrequencyModSubstem;
         List<float> branchableTimes = new List<float>();
-        for (int i = 0; i < howManyBranchablesPerUnitLength; i++)
+        for (int i = 0; i < branchPointCount; i++)
         {
             // Example: 3 points over start/end 0.2..0.8 give 0.35, 0.5, 0.65, each shifted up by
             // one step of 0.15.
-            float normalized = (i + 1) / (howManyBranchablesPerUnitLength + 1);
+            float normalized = (i + 1) / (branchPointCount + 1);
             float curveParameter = Mathf.Lerp(branchingPattern.startEndBranchTime.x,
                 branchingPattern.startEndBranchTime.y,
                 normalized) + (branchingPattern.startEndBranchTime.y - branchingPattern.startEndBranchTime.x) /
-                (howManyBranchablesPerUnitLength + 1);
+                (branchPointCount + 1);
 
             branchableTimes.Add(curveParameter);
         }
@@ -431,16 +431,16 @@ public class Stem : Branchable
 
             
 
-            GameObject r_Stem = new GameObject();
-            r_Stem.transform.position = bezierSpline.GetPoint(timeOfBranchPoint);
-            r_Stem.transform.parent = transform;
-            r_Stem.transform.localEulerAngles = Vector3.zero;
-            r_Stem.name = "branchpoint " + branchPointProportion;
-            r_Stem.AddComponent<BranchPoint>();
+            GameObject branchPoint = new GameObject();
+            branchPoint.transform.position = bezierSpline.GetPoint(timeOfBranchPoint);
+            branchPoint.transform.parent = transform;
+            branchPoint.transform.localEulerAngles = Vector3.zero;
+            branchPoint.name = "branchpoint " + branchPointProportion;
+            branchPoint.AddComponent<BranchPoint>();
 
             // Each pattern list is indexed modulo its length, so patterns repeat along the stem;
             // an empty list would throw.
-            int branchPointBranchableList =
+            int branchableCount =
                 branchingPattern.branchablePerBranchPoint[posOnStem % branchingPattern.branchablePerBranchPoint.Count];
 
             List<List<int>> thisBranchPointsAccessPatternOfBranchableTypes =
@@ -462,32 +462,27 @@ public class Stem : Branchable
                                                                    thisBranchPointsAccessPatternOfBranchableTypes
                                                                        .Count];
 
-                List<GameObject> branchables = new List<GameObject>();
-                for (int b = 0; b < branchPointBranchableList; b++)
+                for (int b = 0; b < branchableCount; b++)
                 {
-                    GameObject holder = null;
                     int singleBranchableAccessIndex = accessPatternList[b % accessPatternList.Count] %
                                                       branchableTypeOptions.Count;
                     BranchableTypes thisBranchableToSpawnType = branchableTypeOptions[singleBranchableAccessIndex];
 
-                    float rotationDown = branchingPattern.branchableRotationDownFromStem;
+                    GameObject holder = SpawnBranchable(thisBranchableToSpawnType, growthTime, timeOfBranchOnStem,adjustedTime, out float rotationDown);
 
-
-                    holder = SpawnBranchable(thisBranchableToSpawnType, growthTime, timeOfBranchOnStem,adjustedTime, out rotationDown);
-
-                    holder.transform.parent = r_Stem.transform;
+                    holder.transform.parent = branchPoint.transform;
 
 
                     
                     // Branchables are spread evenly around the branch point; the angle is in
                     // radians.
-                    float flip = (((float) (b + 1)) / branchPointBranchableList) * Mathf.PI * 2;
-                    Vector3 dirAng = new Vector3(Mathf.Cos(flip), 0, Mathf.Sin(flip));
+                    float angleAround = (float) (b + 1) / branchableCount * Mathf.PI * 2;
+                    Vector3 dirAng = new Vector3(Mathf.Cos(angleAround), 0, Mathf.Sin(angleAround));
 
                     holder.transform.localEulerAngles = new Vector3(
                         plant.GetHandyRandomInRange(branchingPattern.leafRollRangeMin,
                             branchingPattern.leafRollRangeMax),
-                        360 - flip * Mathf.Rad2Deg, rotationDown);
+                        360 - angleAround * Mathf.Rad2Deg, rotationDown);
 
 
                     if (plant.overrideLeafRotation && thisBranchableToSpawnType == BranchableTypes.leaf)
@@ -506,34 +501,30 @@ public class Stem : Branchable
                     if (thisBranchableToSpawnType != BranchableTypes.subStem &&
                         thisBranchableToSpawnType != BranchableTypes.subStemFork)
                     {
-                        float whateverdude;
-                        holder.transform.position -= dirAng.normalized * RadiusOfStemAtTimeAtAngle(timeOfBranchPoint, flip * Mathf.Rad2Deg,timeOfBranchOnStem, out whateverdude);
+                        holder.transform.position -= dirAng.normalized * RadiusOfStemAtTimeAtAngle(timeOfBranchPoint, angleAround * Mathf.Rad2Deg,timeOfBranchOnStem, out _);
                     }
                     else
                     {
-                        float rad;
-                        float minusDistance = RadiusOfStemAtTimeAtAngle(timeOfBranchPoint, flip * Mathf.Rad2Deg, timeOfBranchOnStem, out rad);
+                        float outwardOffset = RadiusOfStemAtTimeAtAngle(timeOfBranchPoint, angleAround * Mathf.Rad2Deg, timeOfBranchOnStem, out _);
 
-                        minusDistance -= holder.GetComponent<Stem>().baseStemRadius;
-                        holder.transform.position += dirAng.normalized * minusDistance;
+                        outwardOffset -= holder.GetComponent<Stem>().baseStemRadius;
+                        holder.transform.position += dirAng.normalized * outwardOffset;
                     }
-                    
-                    branchables.Add(holder);
                 }
 
                 float branchPointRotation = branchPointRotationPatternCumulative +
                                             branchingPattern.branchPointRotationPattern[
                                                 posOnStem % branchingPattern.branchPointRotationPattern.Count];
-                r_Stem.transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y + branchPointRotation, 0);
+                branchPoint.transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y + branchPointRotation, 0);
                 branchPointRotationPatternCumulative += branchingPattern.cumulativeBranchPointRotation;
                 
                 
                 
                 // Only direct children are generated here; each child stem generates its own
                 // descendants.
-                foreach (Stem s in r_Stem.GetComponentsInChildren<Stem>())
+                foreach (Stem s in branchPoint.GetComponentsInChildren<Stem>())
                 {
-                    if (s.transform.parent == r_Stem.transform)
+                    if (s.transform.parent == branchPoint.transform)
                     {
                         s.Generate(plant, this, branchingPattern, growthT);
                     }
@@ -548,40 +539,38 @@ public class Stem : Branchable
             {
                 // Points beyond the boosted growth time are built and then removed, so random
                 // draws stay in the same sequence whatever the growth.
-                DestroyImmediate(r_Stem);
+                DestroyImmediate(branchPoint);
             }
         }
         
 
         if (plant.stemEndType == Plant.StemEndType.flower)
         {
-            float bluhbluh;
-            GameObject flow = SpawnBranchable(BranchableTypes.flower, 1, 1,1, out bluhbluh);
-            flow.transform.parent = transform;
-            flow.transform.localEulerAngles = bezierSpline.GetDirection(1.0f) + new Vector3(0, 0, -90) +
+            GameObject endFlower = SpawnBranchable(BranchableTypes.flower, 1, 1,1, out _);
+            endFlower.transform.parent = transform;
+            endFlower.transform.localEulerAngles = bezierSpline.GetDirection(1.0f) + new Vector3(0, 0, -90) +
                                               branchingPattern.flowerEulerAngleMod;
-            flow.transform.position = bezierSpline.GetPoint(growthTime);
+            endFlower.transform.position = bezierSpline.GetPoint(growthTime);
             
             // The end piece scales with growth, so it is absent at growthTime 0.
-            flow.transform.localScale *= growthTime;
+            endFlower.transform.localScale *= growthTime;
         }
         
         if (plant.stemEndType == Plant.StemEndType.leaf)
         {
-            float bluhbluh;
-            GameObject flow = SpawnBranchable(BranchableTypes.leaf, 1, 1,1, out bluhbluh);
-            flow.transform.parent = transform;
-            flow.transform.localEulerAngles = bezierSpline.GetDirection(1.0f) +
+            GameObject endLeaf = SpawnBranchable(BranchableTypes.leaf, 1, 1,1, out _);
+            endLeaf.transform.parent = transform;
+            endLeaf.transform.localEulerAngles = bezierSpline.GetDirection(1.0f) +
                                               branchingPattern.flowerEulerAngleMod;
-            flow.transform.localEulerAngles = new Vector3(
-                flow.transform.localEulerAngles.x + plant.GetHandyRandomInRange(branchingPattern.leafRollRangeMin,
+            endLeaf.transform.localEulerAngles = new Vector3(
+                endLeaf.transform.localEulerAngles.x + plant.GetHandyRandomInRange(branchingPattern.leafRollRangeMin,
                     branchingPattern.leafRollRangeMax),
-                flow.transform.localEulerAngles.y ,
-                flow.transform.localEulerAngles.z);
+                endLeaf.transform.localEulerAngles.y ,
+                endLeaf.transform.localEulerAngles.z);
 
-            flow.transform.position = bezierSpline.GetPoint(growthTime);
+            endLeaf.transform.position = bezierSpline.GetPoint(growthTime);
             
-            flow.transform.localScale *= growthTime;
+            endLeaf.transform.localScale *= growthTime;
         }
 
         // Drawn last so it does not shift the random sequence used to build the plant.
@@ -615,11 +604,11 @@ public class Stem : Branchable
             
             
             float t = Mathf.Clamp01(((float) j-3) /
-                (float) bezierSpline.ControlPointCount);   
+                bezierSpline.ControlPointCount);   
                     
             Vector3 gravityModifier = j > 3 ? Vector3.Lerp(Vector3.zero, Vector3.down * 8, t) : Vector3.zero;
             bezierSpline.SetControlPoint(j,  Vector3.Lerp(Vector3.zero, endPtVector,
-                                                              ((float) j) / (float) bezierSpline.ControlPointCount) +gravityModifier+
+                                                              (float) j / bezierSpline.ControlPointCount) +gravityModifier+
                                             (new Vector3((float) plant.randomizer.NextDouble(), 0,
                                                 (float) plant.randomizer.NextDouble())) *
                                             branchingPattern.stemSplineIntermediatePointRandomAmount);
@@ -669,10 +658,10 @@ public class Stem : Branchable
                 
                 if (isFork)
                 {
-                    float lerpB = Mathf.Lerp(branchingPattern.subStemLengthReductionMod.x,
+                    float forkLengthReduction = Mathf.Lerp(branchingPattern.subStemLengthReductionMod.x,
                         branchingPattern.subStemLengthReductionMod.y, (branchablePerfectBranchTime));
                     // Fork leaves shrink by a third of the substem length reduction.
-                    float scaleBackSizeMod = 1 - (lerpB / 3);
+                    float scaleBackSizeMod = 1 - (forkLengthReduction / 3);
                     additionalSizeMod *= scaleBackSizeMod;
                 }
                 
@@ -709,12 +698,12 @@ public class Stem : Branchable
                 holderStem.branchTimeOnParent = branchablePerfectBranchTime;
                 holderStem.growthValueTimeSpan = branchPointGrowthTimeBoost;
                 
-                float lerpA = Mathf.Lerp(branchingPattern.subStemLengthReductionMod.x,
+                float lengthReduction = Mathf.Lerp(branchingPattern.subStemLengthReductionMod.x,
                     branchingPattern.subStemLengthReductionMod.y, (branchablePerfectBranchTime));
 
                 holderStem.stemLength =
                     stemLength *
-                    lerpA;
+                    lengthReduction;
 
 
                 if (toSpawn == BranchableTypes.subStemFork)
@@ -730,9 +719,8 @@ public class Stem : Branchable
 
                 if (plant.leafAtBaseOfStems)
                 {
-                    float sillyRads;
                     GameObject holdersBase = SpawnBranchable(BranchableTypes.leaf, growthScaleWithTimeMod,branchablePerfectBranchTime,curBranchTime,
-                        out sillyRads);
+                        out _);
 
                     holdersBase.transform.parent = holderStem.transform;
 
@@ -777,9 +765,9 @@ public class Stem : Branchable
             return parentStem.MainStem();
         }
     }
-    Vector3 cStart;
-    Vector3 cDr;
-    Vector3 ctan;
+    Vector3 curlStart;
+    Vector3 curlDirection;
+    Vector3 curlUp;
 
     void OnDrawGizmos()
     {
@@ -803,20 +791,20 @@ public class Stem : Branchable
             lobeModThisTime;
 
         
-        float targetZero = baseStemRadius * branchingPattern.stemRadiusModStartEnd.GetValueAtTime(growthT);
+        float baseRadiusAtTime = baseStemRadius * branchingPattern.stemRadiusModStartEnd.GetValueAtTime(growthT);
         
         
         // Lobe terms are relative to the base radius, and the Max keeps the radius from going
         // negative.
-        float radius = Mathf.Max(0,targetZero + targetZero*lobeModThisAngleClamped + targetZero*lobeModThisTimeClamped);
+        float radius = Mathf.Max(0,baseRadiusAtTime + baseRadiusAtTime*lobeModThisAngleClamped + baseRadiusAtTime*lobeModThisTimeClamped);
 
         lobeBoostAmount = (lobeModThisAngle + lobeModThisTime) / 2;
 
-        float tapTime = isMain? branchingPattern.mainStemTaperTime : branchingPattern.subStemsTaperTime;
+        float taperTime = isMain? branchingPattern.mainStemTaperTime : branchingPattern.subStemsTaperTime;
         // Below the taper time the radius ramps linearly, down to 1% at the base.
-        if (growthT < tapTime)
+        if (growthT < taperTime)
         {
-            radius *= Mathf.Max(0.01f, growthT / tapTime);
+            radius *= Mathf.Max(0.01f, growthT / taperTime);
         }
 
         return radius;

@@ -48,8 +48,8 @@ public class TaskFurniture : Furniture
         if (taskFurnitureData.taskIndex < 0) return; //no task active right now
 
         // Example: 15 minutes passed on a 60 minute task adds 0.25 to progress.
-        double pctPerMinute = minutesPassed / GetTaskLengthMinutes(taskFurnitureData.taskIndex);
-        taskFurnitureData.taskProgress = H.DoubleClamp01(taskFurnitureData.taskProgress + pctPerMinute);
+        double progressGained = minutesPassed / GetTaskLengthMinutes(taskFurnitureData.taskIndex);
+        taskFurnitureData.taskProgress = H.DoubleClamp01(taskFurnitureData.taskProgress + progressGained);
 
         taskFurnitureData.taskLastCheckTime = DateTime.Now;
     }
@@ -143,7 +143,7 @@ public class TaskFurniture : Furniture
         // waits as workDone until confirmed.
         taskFurnitureData.taskWasCompleted = true;
 
-        if(FocusController.viewFocus == (Focusable)this) TaskConfirmed(id);
+        if(FocusController.viewFocus == this) TaskConfirmed(id);
     }
     
     /// <summary>
@@ -168,7 +168,7 @@ public class TaskFurniture : Furniture
         SaveLoad.Save();
 
         // Refocusing on itself refreshes the view when it is open.
-        if(FocusController.viewFocus == (Focusable)this) FocusController.ChangeViewToFocusOn(this);
+        if(FocusController.viewFocus == this) FocusController.ChangeViewToFocusOn(this);
     }
 
     /// <summary>
@@ -177,9 +177,8 @@ public class TaskFurniture : Furniture
     /// </summary>
     public void PayTask(int index, bool refund = false)
     {
-        Task taskData = GetTasks()[index];
         int leafCost = TaskLeafCost(index);
-        int blossCost = TaskBlossomCost(index);
+        int blossomCost = TaskBlossomCost(index);
 
         int multiplier = refund ? 1 : -1;
 
@@ -187,9 +186,9 @@ public class TaskFurniture : Furniture
         {
             SaveLoad.gameState.AddLeaves(leafCost * multiplier);
         }
-        if (blossCost > 0)
+        if (blossomCost > 0)
         {
-            SaveLoad.gameState.AddBlossoms(blossCost * multiplier);
+            SaveLoad.gameState.AddBlossoms(blossomCost * multiplier);
 
         }
     }
@@ -197,7 +196,7 @@ public class TaskFurniture : Furniture
     public bool CanAffordTask(int index)
     {
       // Both the leaf cost and the blossom cost must be covered.
-      return !(SaveLoad.gameState.generalData.leaves < TaskLeafCost(index) || SaveLoad.gameState.generalData.blossoms < TaskBlossomCost(index));
+      return SaveLoad.gameState.generalData.leaves >= TaskLeafCost(index) && SaveLoad.gameState.generalData.blossoms >= TaskBlossomCost(index);
     }
     
     protected virtual int TaskLeafCost(int id)
@@ -217,7 +216,7 @@ public class TaskFurniture : Furniture
 
     protected virtual double GetTaskLengthMinutes(int id)
     {
-        return (double)GetTasks()[id].durationMinutes;
+        return GetTasks()[id].durationMinutes;
     }
 
     protected virtual bool CanDoTask(int id)

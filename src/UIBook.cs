@@ -86,11 +86,11 @@ public class UIBook : MonoBehaviour
         pages.Clear();
     }
 
-    IEnumerator DoPageTransition(bool add)
+    IEnumerator DoPageTransition(bool backward)
     {
         pageTransitionOccuring = true;
         pageTransitionStartTime = Time.time;
-        pageTransitionDirection = add ? -1 : 1;
+        pageTransitionDirection = backward ? -1 : 1;
         nextPageIndex = currentPageIndex + pageTransitionDirection;
         if (nextPageIndex >= pages.Count)
         {

@@ -79,10 +79,10 @@ public class View : MonoBehaviour
         {
             dataButtons = GetComponentsInChildren<UIDataButton>(true).ToList();
         }
-        foreach (UIDataButton line in dataButtons)
+        foreach (UIDataButton button in dataButtons)
         {
             // This requires a current focus with saveData.
-            line.OnUpdate(FocusController.viewFocus.saveData);
+            button.OnUpdate(FocusController.viewFocus.saveData);
         }
     }
 

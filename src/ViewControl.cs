@@ -27,9 +27,9 @@ public class ViewControl : MonoBehaviour
     void Awake()
     {
         ShopItemButton[] buttons = GetComponentsInChildren<ShopItemButton>(true);
-        foreach(ShopItemButton line in buttons)
+        foreach(ShopItemButton button in buttons)
         {
-            line.AssignImage();
+            button.AssignImage();
         }
     }
 
@@ -127,9 +127,9 @@ public class ViewControl : MonoBehaviour
 
     public bool APopUpIsOpen()
     {
-        foreach(View line in View.AllViews())
+        foreach(View view in View.AllViews())
         {
-            if (line.isPopup && line.IsOpen())
+            if (view.isPopup && view.IsOpen())
             {
                 return true;
             }

@@ -116,9 +116,9 @@ public class Weather : MonoBehaviour
    }
 
    private static bool manualWeather = false;
-   public static void ManuallySetWeather(WeatherTypes tipe)
+   public static void ManuallySetWeather(WeatherTypes type)
    {
-      weather.SetWeatherType(tipe);
+      weather.SetWeatherType(type);
       // Turns the clock schedule off; nothing shown turns it back on.
       manualWeather = true;
    }
@@ -325,7 +325,7 @@ public class Weather : MonoBehaviour
    {
       System.DateTime t = System.DateTime.Now;
       // Returns 0 to 239; for example, 12:37:50 gives 37*4 + 3 = 151.
-      return t.Minute * 4 + Mathf.FloorToInt(t.Second / 15);
+      return t.Minute * 4 + t.Second / 15;
    }
 
    void OnDestroy()

@@ -52,8 +52,8 @@ public class Window : Furniture
     public override void FocusableUpdate()
     {
         base.FocusableUpdate();
-        lightRay.gameObject.SetActive(furnitureData.open);
-        boards.gameObject.SetActive(!furnitureData.open);
+        lightRay.SetActive(furnitureData.open);
+        boards.SetActive(!furnitureData.open);
         
         // visualFloatZero 0 leaves the pane at rest, 1 raises it to 0.25 below the upper pane.
         lowerPane.transform.position = new Vector3(lowerPane.transform.position.x, Mathf.Lerp(lowerPaneOriginalY, upperPane.transform.position.y - 0.25f, furnitureData.visualFloatZero), lowerPane.transform.position.z);
@@ -83,8 +83,8 @@ public class Window : Furniture
     public void Open(bool val)
     {
         furnitureData.open = val;
-        lightRay.gameObject.SetActive(furnitureData.open);
-        boards.gameObject.SetActive(!furnitureData.open);
+        lightRay.SetActive(furnitureData.open);
+        boards.SetActive(!furnitureData.open);
         // Opening or closing changes the light, so every plant recalculates it.
         PlantAndPot.RecalculateLight();
     }

@@ -8,14 +8,14 @@ using UnityEngine;
 public class WindowRain : MonoBehaviour
 {
    public bool near;
-   private bool doneIt;
+   private bool materialAssigned;
 
    void Update()
    {
-      if (Weather.rainMat != null && !doneIt)
+      if (Weather.rainMat != null && !materialAssigned)
       {
-         GetComponent<MeshRenderer>().sharedMaterial = (near) ? Weather.rainMat : Weather.farRainMat;
-         doneIt = true;
+         GetComponent<MeshRenderer>().sharedMaterial = near ? Weather.rainMat : Weather.farRainMat;
+         materialAssigned = true;
       }
 
    }
