@@ -61,10 +61,10 @@ public class Anchor : Focusable
         Vector2 screenPt = Camera.main.WorldToScreenPoint(worldPt);
         float closestDist = Mathf.Infinity;
         Anchor closest = null;
-        foreach (Anchor anchor in AllAnchors().Where(anchor => anchor.movementType == movementType && !anchor.occupied))
+        foreach (Anchor anchor in AllAnchors().Where(x => x.movementType == movementType && !x.occupied))
         {
-            Vector2 ap = Camera.main.WorldToScreenPoint(anchor.transform.position);
-            float dist = Vector2.Distance(screenPt, ap);
+            Vector2 anchorScreenPt = Camera.main.WorldToScreenPoint(anchor.transform.position);
+            float dist = Vector2.Distance(screenPt, anchorScreenPt);
             if (dist < closestDist)
             {
                 closestDist = dist;
@@ -275,9 +275,8 @@ public class Anchor : Focusable
     /// </summary>
     public Vector3 AnchoredPosition(Vector2Int size)
     {
-        Anchor furthestAnchor = this;
         // Occupancy is ignored here because the piece may already occupy these slots itself.
-        if(CanFitOccupierHere(size, true, out furthestAnchor))
+        if(CanFitOccupierHere(size, true, out Anchor furthestAnchor))
         {
             furthestTEST = furthestAnchor.gameObject;
             return (posHere.position + furthestAnchor.posHere.position) * 0.5f;

@@ -38,11 +38,11 @@ public class Art : HasTraits{
 
         // The trait values are unboxed with direct casts, so each stored value must be exactly an
         // int, float or Vector3, or the cast throws.
-        int num = (int)primaryTraits["SheetCount"];
+        int sheetCount = (int)primaryTraits["SheetCount"];
         Vector3 sheetOffset = new Vector3((float)primaryTraits["SheetOffsetX"], (float)primaryTraits["SheetOffsetY"], (float)primaryTraits["SheetOffsetZ"]);
         Vector3 sheetBaseRotation = new Vector3(0,0,(float)primaryTraits["SheetBaseRotation"]);
         Vector3 sheetCumulativeRotation = new Vector3(0,0,(float)primaryTraits["SheetCumulativeRotation"]);
-        for (int i = 0; i < num; i++){
+        for (int i = 0; i < sheetCount; i++){
 
             // Only the first sheet uses the primary traits; every later sheet draws a fresh trait
             // set.

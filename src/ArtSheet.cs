@@ -16,14 +16,14 @@ public class ArtSheet : MonoBehaviour{
         Vector3 itemCornerOffset = new Vector3(itemSpacingX*(itemPerRow-1), itemSpacingY*(itemPerColumn-1))*-0.5f;
         Vector3 itemScale = new Vector3((float)traits["ForegroundObjScaleX"],(float)traits["ForegroundObjScaleY"], (float)traits["ForegroundObjScaleZ"]);
 
-        for (int _x = 0; _x < itemPerRow; _x++){
-            for (int _y = 0; _y < itemPerColumn; _y++){
+        for (int x = 0; x < itemPerRow; x++){
+            for (int y = 0; y < itemPerColumn; y++){
 
                 GameObject item = Instantiate(traits["ForegroundObjModel"] as GameObject);
                 item.GetComponent<MeshRenderer>().sharedMaterial = primaryColorMat; 
                 item.transform.SetParent(transform);
 
-                item.transform.localPosition = itemCornerOffset + new Vector3(itemSpacingX*_x, itemSpacingY*_y);
+                item.transform.localPosition = itemCornerOffset + new Vector3(itemSpacingX*x, itemSpacingY*y);
                 item.transform.localScale = itemScale;
                 // Set on each item itself, since the layer is not passed down to children.
                 item.layer = Constants.ART_LAYER;

@@ -39,14 +39,14 @@ public class Clicker : MonoBehaviour
 		// all receive the click.
 		foreach (RaycastHit hit in Physics.RaycastAll(Camera.main.ViewportPointToRay(viewportMousePos)))
 		{
-			ClickDetector3D cd = hit.collider.gameObject.GetComponent<ClickDetector3D>();
+			ClickDetector3D detector = hit.collider.gameObject.GetComponent<ClickDetector3D>();
 			
-			if (cd != null)
+			if (detector != null)
 			{
-				cd.mouseOverThisFrame = true;
+				detector.mouseOverThisFrame = true;
 				if (Input.GetMouseButtonDown(0))
 				{
-					cd.OnClick(new EventArgs());
+					detector.OnClick(new EventArgs());
 				}
 			}
 		}

@@ -7,14 +7,14 @@ using UnityEngine;
 public class CondensationPanel : MonoBehaviour
 {
    private Material mat;
-   private MeshRenderer m;
+   private MeshRenderer meshRenderer;
 
    void Start()
    {
-      m = GetComponent<MeshRenderer>();
-      mat = new Material(m.sharedMaterial);
+      meshRenderer = GetComponent<MeshRenderer>();
+      mat = new Material(meshRenderer.sharedMaterial);
       mat.SetTextureOffset("_MainTex", new Vector2(Random.value, Random.value));
-      m.sharedMaterial = mat;
+      meshRenderer.sharedMaterial = mat;
    }
 
    void OnDestroy()

@@ -78,10 +78,7 @@ public class Doodad : Placeable{
     }
 
     public void PositionViewCamera(){
-        Vector3 cameraYAdjustWorld;
-        Vector3 up = Vector3.up;
-        up = up.normalized;
-        cameraYAdjustWorld = up.normalized*cameraYAdjust;
+        Vector3 cameraYAdjustWorld = Vector3.up*cameraYAdjust;
 
         // The camera sits ROOM_VIEW_FORWARD (27) units in front along -Z, raised by the stored
         // offset.

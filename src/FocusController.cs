@@ -113,7 +113,7 @@ public class FocusController : MonoBehaviour
 			// projection built in Clicker.
 			foreach (RaycastHit hit in Physics.RaycastAll(new Ray(Clicker.worldPos, Camera.main.transform.forward), 
 				10000,	//Arbitrarily long cast distance.
-				(int) Constants.FURNITURE_AND_PLANT_AND_POT_AND_DOODAD_LAYERMASK).OrderBy(x => x.distance)) 
+				Constants.FURNITURE_AND_PLANT_AND_POT_AND_DOODAD_LAYERMASK).OrderBy(x => x.distance)) 
 				//Sort them from closest to furthest.
 			{
 				GameObject obj = hit.collider.gameObject;

@@ -48,7 +48,7 @@ public class Focusable : Saveable
 		clickDetector = GetComponent<ClickDetector3D>();
 		placeable = GetComponent<Placeable>();
 		// Requires a ClickDetector3D on the same object; Awake throws without one.
-		clickDetector.clicked += new EventHandler(OnClick);
+		clickDetector.clicked += OnClick;
 		
 		// The inspector volume is kept as the fade-in target.
 		baseAudioSourceVol = audioSource != null ? audioSource.volume : 0;

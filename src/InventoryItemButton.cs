@@ -24,7 +24,7 @@ public class InventoryItemButton : MonoBehaviour
         unselectedColor = border.color;
     }
 
-    private RenderTexture plantPreview = null;
+    private RenderTexture previewTexture = null;
 
     void Update()
     {
@@ -61,9 +61,9 @@ public class InventoryItemButton : MonoBehaviour
 
     void OnDestroy()
     {
-        if (plantPreview != null)
+        if (previewTexture != null)
         {
-            Destroy(plantPreview);
+            Destroy(previewTexture);
         }
     }
 
@@ -93,7 +93,7 @@ public class InventoryItemButton : MonoBehaviour
             Destroy(tex);
             return;
         }
-        plantPreview = tex;
+        previewTexture = tex;
         if (rawImg != null)
         {
               rawImg.texture = tex;
