@@ -147,25 +147,25 @@ public class Furniture : Focusable
                 Vector3 position;
                 Quaternion rotation;
                 // 150 is the snap radius in screen pixels.
-                Anchor dummyAnchor = Anchor.TrySnapToAnchor(Clicker.worldPos + pickupOffset, 150f, movementType, anchorSize);
+                Anchor snapAnchor = Anchor.TrySnapToAnchor(Clicker.worldPos + pickupOffset, 150f, movementType, anchorSize);
                 if (TitleScreenView.titleScreenView.IsOpen())
                 {
                     // Parks the piece out of sight while the title screen is open.
                     position = Vector3.one * -100;
                     rotation = transform.rotation;
                 }
-                else if (dummyAnchor != null && !ViewControl.viewControl.APopUpIsOpen())
+                else if (snapAnchor != null && !ViewControl.viewControl.APopUpIsOpen())
                 {
                     if (Input.GetMouseButtonDown(0) && !Clicker.ClickThisFrame() && ViewControl.viewControl.MouseClear())
                     {
                         // The anchor is set before SetDown, which reads anchor.window.
-                        anchor = dummyAnchor;
+                        anchor = snapAnchor;
                         SetDown();
                         Clicker.SetClickThisFrame();
                         SaveLoad.Save();
                     }
-                    position = dummyAnchor.AnchoredPosition(anchorSize);
-                    rotation = dummyAnchor.AnchoredRotation();
+                    position = snapAnchor.AnchoredPosition(anchorSize);
+                    rotation = snapAnchor.AnchoredRotation();
                 }
                 else
                 {
@@ -338,9 +338,9 @@ public class Furniture : Focusable
     /// </summary>
     private void OnDestroy()
     {
-        foreach(int myID in materials.Keys)
+        foreach(int materialId in materials.Keys)
         {
-            Destroy(materials[myID]);
+            Destroy(materials[materialId]);
         }
     }
 }

@@ -87,10 +87,6 @@ public class FurnitureData : SaveData
 
 	public static bool UsesDoodadBackgroundBySubtype(string subtype)
 	{
-		if (!(subtype == "Todolist"))
-		{
-			return subtype == "Mirror";
-		}
-		return true;
+		return subtype == "Todolist" || subtype == "Mirror";
 	}
 }

@@ -118,7 +118,7 @@ public class FurnitureView : View
     public void OnNewFurnitureFocused()
     {
         bool movable = FocusController.viewFurniture.movementType != Anchor.movementTypes.none;
-        moveableButtons.gameObject.SetActive(movable);
+        moveableButtons.SetActive(movable);
         dropPlantButton.SetActive(Placeable.pickedUpPlaceable != null);
 
         string text;
@@ -145,17 +145,16 @@ public class FurnitureView : View
         primaryColorPanel.SetActive(FocusController.viewFurniture.UsePrimaryColorUI());
         secondaryColorPanel.SetActive(FocusController.viewFurniture.UseSecondaryColorUI());
         rerollPanel.SetActive(FocusController.viewFurniture.UseRerollUI());
-        if (FocusController.viewFurniture is TaskFurniture){
-            var tf = FocusController.viewFurniture as TaskFurniture;
-            var tasks = tf.GetTasks();
+        if (FocusController.viewFurniture is TaskFurniture taskFurniture){
+            var tasks = taskFurniture.GetTasks();
             bool hasTask = tasks.Count() > 0;
-            if (tf.taskFurnitureData.taskWasCompleted){
-                tf.TaskConfirmed(tf.CurrentTaskIndex());
+            if (taskFurniture.taskFurnitureData.taskWasCompleted){
+                taskFurniture.TaskConfirmed(taskFurniture.CurrentTaskIndex());
             }
             if (hasTask)
             {
                 // task0
-                if (tf.CurrentTaskIndex() == 0){
+                if (taskFurniture.CurrentTaskIndex() == 0){
                     taskZeroProgressPanel.SetActive(true);
                     taskZeroStartPanel.SetActive(false);
                     taskZeroVerb.text = tasks[0].titleAsVerb;
@@ -165,8 +164,7 @@ public class FurnitureView : View
                     taskZeroProgressPanel.SetActive(false);
                     taskZeroTitle.text = tasks[0].ButtonTitle();
                     taskZeroDes.text = tasks[0].description;
-                    string lockedReason;
-                    taskZeroButton.disabled = !tf.CanStartTask(0, out lockedReason);
+                    taskZeroButton.disabled = !taskFurniture.CanStartTask(0, out _);
                 }
             }
             else
@@ -177,7 +175,7 @@ public class FurnitureView : View
             if (tasks.Count() > 1)
             {
                 // task1
-                if (tf.CurrentTaskIndex() == 1){
+                if (taskFurniture.CurrentTaskIndex() == 1){
                     taskOneProgressPanel.SetActive(true);
                     taskOneStartPanel.SetActive(false);
                     taskOneVerb.text = tasks[1].titleAsVerb;
@@ -187,8 +185,7 @@ public class FurnitureView : View
                     taskOneStartPanel.SetActive(true);
                     taskOneTitle.text = tasks[1].ButtonTitle();
                     taskOneDes.text = tasks[1].description;
-                    string lockedReason;
-                    taskOneButton.disabled = !tf.CanStartTask(1, out lockedReason);
+                    taskOneButton.disabled = !taskFurniture.CanStartTask(1, out _);
                 }
             }
             else
@@ -242,10 +239,10 @@ public class FurnitureView : View
 
     public void TryRunTask(int id)
     {
-        var tf = FocusController.viewFurniture as TaskFurniture;
+        var taskFurniture = FocusController.viewFurniture as TaskFurniture;
         string lockedReason;
-        if (tf.CanStartTask(id, out lockedReason)){
-            tf.InitializeTask(id);
+        if (taskFurniture.CanStartTask(id, out lockedReason)){
+            taskFurniture.InitializeTask(id);
         } else{
             ConfirmationView.confirmationView.Reveal(lockedReason, null, null);
         }

@@ -104,11 +104,11 @@ public class GameState
 			Load(tutorialDatum);
 		}
 		// An empty list counts as -1, so a save with no items starts new ids at 0.
-		int num = ((furnitureData.Count > 0) ? furnitureData.OrderBy((FurnitureData x) => x.id).Last().id : (-1));
-		int num2 = ((plantData.Count > 0) ? plantData.OrderBy((PlantAndPotData x) => x.id).Last().id : (-1));
-		int num3 = ((doodadData.Count > 0) ? doodadData.OrderBy((DoodadData x) => x.id).Last().id : (-1));
+		int highestFurnitureId = furnitureData.Count > 0 ? furnitureData.OrderBy(x => x.id).Last().id : -1;
+		int highestPlantId = plantData.Count > 0 ? plantData.OrderBy(x => x.id).Last().id : -1;
+		int highestDoodadId = doodadData.Count > 0 ? doodadData.OrderBy(x => x.id).Last().id : -1;
 		// Static bathroom ids are negative and never raise this.
-		highestId = Mathf.Max(Mathf.Max(num, num2), num3);
+		highestId = Mathf.Max(Mathf.Max(highestFurnitureId, highestPlantId), highestDoodadId);
 	}
 
 	public void Load(SaveData data)
@@ -185,17 +185,17 @@ public class GameState
 	public void LoadRoom(int id)
 	{
 		// Only placed items in this room are built; inventory items stay as data.
-		foreach (FurnitureData item in furnitureData.Where((FurnitureData x) => !x.inInventory && x.roomID == id))
+		foreach (FurnitureData furniture in furnitureData.Where(x => !x.inInventory && x.roomID == id))
 		{
-			Load(item);
+			Load(furniture);
 		}
-		foreach (DoodadData item2 in doodadData.Where((DoodadData x) => !x.inInventory && x.roomID == id))
+		foreach (DoodadData doodad in doodadData.Where(x => !x.inInventory && x.roomID == id))
 		{
-			Load(item2);
+			Load(doodad);
 		}
-		foreach (PlantAndPotData item3 in plantData.Where((PlantAndPotData x) => !x.inInventory && x.roomID == id))
+		foreach (PlantAndPotData plant in plantData.Where(x => !x.inInventory && x.roomID == id))
 		{
-			Load(item3);
+			Load(plant);
 		}
 	}
 
@@ -203,26 +203,26 @@ public class GameState
 	{
 		// Lists are copied with ToList because destroying objects may change the underlying
 		// collections.
-		foreach (PlantAndPot item in (from x in PlantAndPot.AllPlantAndPots()
+		foreach (PlantAndPot plantAndPot in (from x in PlantAndPot.AllPlantAndPots()
 			where x.saveData.roomID == id
 			select x).ToList())
 		{
-			UnityEngine.Object.Destroy(item.gameObject);
+			UnityEngine.Object.Destroy(plantAndPot.gameObject);
 		}
-		foreach (Furniture item2 in (from x in Furniture.AllFurniture()
+		foreach (Furniture furniture in (from x in Furniture.AllFurniture()
 			where x.saveData.data != null && x.saveData.roomID == id
 			select x).ToList())
 		{
-			if (!item2.saveData.isStatic)
+			if (!furniture.saveData.isStatic)
 			{
-				UnityEngine.Object.Destroy(item2.gameObject);
+				UnityEngine.Object.Destroy(furniture.gameObject);
 			}
 		}
-		foreach (Doodad item3 in (from x in Doodad.AllDoodads()
+		foreach (Doodad doodad in (from x in Doodad.AllDoodads()
 			where x.saveData.roomID == id
 			select x).ToList())
 		{
-			UnityEngine.Object.Destroy(item3.gameObject);
+			UnityEngine.Object.Destroy(doodad.gameObject);
 		}
 	}
 
@@ -327,9 +327,9 @@ public class GameState
 	public void ClearInCurrentRoomData()
 	{
 		// Removes only placed records in the current room, presumably before saving it again.
-		plantData.RemoveAll((PlantAndPotData x) => !x.inInventory && x.roomID == RoomControl.currentRoom.id);
-		doodadData.RemoveAll((DoodadData x) => !x.inInventory && x.roomID == RoomControl.currentRoom.id);
-		furnitureData.RemoveAll((FurnitureData x) => !x.inInventory && x.roomID == RoomControl.currentRoom.id);
+		plantData.RemoveAll(x => !x.inInventory && x.roomID == RoomControl.currentRoom.id);
+		doodadData.RemoveAll(x => !x.inInventory && x.roomID == RoomControl.currentRoom.id);
+		furnitureData.RemoveAll(x => !x.inInventory && x.roomID == RoomControl.currentRoom.id);
 	}
 
 	public int GetHighestIDAndBump()
@@ -341,23 +341,23 @@ public class GameState
 
 	public int GetDefaultResolution()
 	{
-		int num = SettingsView.resolutions.Count - 1;
+		int index = SettingsView.resolutions.Count - 1;
 		// Steps down from the largest entry until one fits strictly inside the screen; index 0 is
 		// the fallback even if it doesn't fit.
-		while (num > 0 && (Screen.currentResolution.width <= SettingsView.resolutions[num].x || Screen.currentResolution.height <= SettingsView.resolutions[num].y))
+		while (index > 0 && (Screen.currentResolution.width <= SettingsView.resolutions[index].x || Screen.currentResolution.height <= SettingsView.resolutions[index].y))
 		{
-			num--;
+			index--;
 		}
-		return num;
+		return index;
 	}
 
 	public static List<FurnitureData> GetBathroomStaticFurniture()
 	{
-		return bathroomStaticFurniture.Select((FurnitureData x) => new FurnitureData(x.type, x.subType, x.id, x.shopItemID, x.data)).ToList();
+		return bathroomStaticFurniture.Select(x => new FurnitureData(x.type, x.subType, x.id, x.shopItemID, x.data)).ToList();
 	}
 
 	public static List<TutorialData> GetBathroomTutorialData()
 	{
-		return bathroomTutorialData.Select((TutorialData x) => new TutorialData(x.type, x.id, new Dictionary<string, string>(x.data))).ToList();
+		return bathroomTutorialData.Select(x => new TutorialData(x.type, x.id, new Dictionary<string, string>(x.data))).ToList();
 	}
 }

@@ -56,7 +56,7 @@ public class GeneralData : SaveData
 			if (text != "")
 			{
 				// A stray or trailing comma makes int.Parse throw.
-				return text.Split(',').Select((string x) => int.Parse(x)).ToList();
+				return text.Split(',').Select(x => int.Parse(x)).ToList();
 			}
 			return new List<int>();
 		}
@@ -145,13 +145,13 @@ public class GeneralData : SaveData
 			// values are not corrected.
 			try
 			{
-				float num = float.Parse(data["sfxVolume"], CultureInfo.InvariantCulture);
-				if (num > 1f)
+				float volume = float.Parse(data["sfxVolume"], CultureInfo.InvariantCulture);
+				if (volume > 1f)
 				{
 					data["sfxVolume"] = ".5";
 					return 0.5f;
 				}
-				return num;
+				return volume;
 			}
 			catch (FormatException exception)
 			{
@@ -188,7 +188,7 @@ public class GeneralData : SaveData
 			string text = data["questsActive"];
 			if (text != "")
 			{
-				return text.Split(',').Select((string x) => int.Parse(x)).ToList();
+				return text.Split(',').Select(x => int.Parse(x)).ToList();
 			}
 			return new List<int>();
 		}
@@ -205,7 +205,7 @@ public class GeneralData : SaveData
 			string text = data["questsComplete"];
 			if (text != "")
 			{
-				return text.Split(',').Select((string x) => int.Parse(x)).ToList();
+				return text.Split(',').Select(x => int.Parse(x)).ToList();
 			}
 			return new List<int>();
 		}
@@ -222,7 +222,7 @@ public class GeneralData : SaveData
 			string text = data["questsClaimed"];
 			if (text != "")
 			{
-				return text.Split(',').Select((string x) => int.Parse(x)).ToList();
+				return text.Split(',').Select(x => int.Parse(x)).ToList();
 			}
 			return new List<int>();
 		}
@@ -242,7 +242,7 @@ public class GeneralData : SaveData
 				string text = data["plantSeedsScanned"];
 				if (text != "")
 				{
-					return text.Split(',').Select((string x) => int.Parse(x)).ToList();
+					return text.Split(',').Select(x => int.Parse(x)).ToList();
 				}
 				return new List<int>();
 			}
