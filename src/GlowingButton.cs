@@ -51,7 +51,7 @@ public class GlowingButton : MonoBehaviour
         
         // The sine is mapped from -1..1 to 0..1, so the colour goes back and forth once every
         // 2π/glowSpeed seconds, about 2.1 s at speed 3.
-        image.color = glow ? Color.Lerp(colorToUse, glowColor, (0.5f * (1f + Mathf.Sin(Time.time * glowSpeed)))) : colorToUse;
+        image.color = glow ? Color.Lerp(colorToUse, glowColor, 0.5f * (1f + Mathf.Sin(Time.time * glowSpeed))) : colorToUse;
 
         if (outline != null)
         {

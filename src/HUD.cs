@@ -109,8 +109,8 @@ public class HUD : MonoBehaviour
             // Speed is four times the remaining gap but never under 25 per second, so large gains
             // animate quickly and small ones still finish. Example: a gap of 100 moves at 400 per
             // second; a gap of 2 moves at 25.
-            float diff = Mathf.Max(25, (targetLeafCount - currentLeafCount) * 4f);    
-            currentLeafCount = Mathf.MoveTowards(currentLeafCount, targetLeafCount, diff * Time.deltaTime);
+            float speed = Mathf.Max(25, (targetLeafCount - currentLeafCount) * 4f);    
+            currentLeafCount = Mathf.MoveTowards(currentLeafCount, targetLeafCount, speed * Time.deltaTime);
         }
         else
         {
@@ -119,8 +119,8 @@ public class HUD : MonoBehaviour
 
         if (targetBlossomCount > currentBlossomCount)
         {
-            float diff = Mathf.Max(25, (targetBlossomCount - currentBlossomCount) * 4f);
-            currentBlossomCount = Mathf.MoveTowards(currentBlossomCount, targetBlossomCount, diff * Time.deltaTime);
+            float speed = Mathf.Max(25, (targetBlossomCount - currentBlossomCount) * 4f);
+            currentBlossomCount = Mathf.MoveTowards(currentBlossomCount, targetBlossomCount, speed * Time.deltaTime);
         }
         else
         {
@@ -223,7 +223,7 @@ public class HUD : MonoBehaviour
         {
             // Counts distinct seeds among visible plants having more than one rare trait; three
             // distinct seeds are needed.
-            threeRarePlantsPictureTaken = PlantAndPot.AllPlantAndPots().Where(plnt => plnt.pot.meshRenderer.isVisible && plnt.rareTraitCount > 1).GroupBy(x=> x.plantAndPotData.plantSeed).Count() >= 3;
+            threeRarePlantsPictureTaken = PlantAndPot.AllPlantAndPots().Where(x => x.pot.meshRenderer.isVisible && x.rareTraitCount > 1).GroupBy(x=> x.plantAndPotData.plantSeed).Count() >= 3;
         }
         StartCoroutine(UploadPNG());
     }

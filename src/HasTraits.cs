@@ -41,7 +41,7 @@ public class HasTraits : MonoBehaviour
 
     public Dictionary<string, object> GetTraitDictionary(bool secondaryRandomization)
     {
-        Dictionary<string, object> newDic = new Dictionary<string, object>();
+        Dictionary<string, object> traits = new Dictionary<string, object>();
 
         // Recreated from the seed on every call, so each call starts the same sequence again.
         randomizer = new System.Random(seed);
@@ -55,28 +55,28 @@ public class HasTraits : MonoBehaviour
 
         // Every randomizer rolls in order before any value is read, so a randomizer may depend on
         // one earlier in the order.
-        foreach (Randomizer randomizer in this.GetComponentsInChildren<Randomizer>().OrderBy(x => x.order))
+        foreach (Randomizer traitRandomizer in this.GetComponentsInChildren<Randomizer>().OrderBy(x => x.order))
         {
-            randomizer.RollFromSeed();
+            traitRandomizer.RollFromSeed();
         }
 
-        foreach (Randomizer randomizer in this.GetComponentsInChildren<Randomizer>().OrderBy(x => x.order))
+        foreach (Randomizer traitRandomizer in this.GetComponentsInChildren<Randomizer>().OrderBy(x => x.order))
         {
-            randomizer.SetValue(secondaryRandomization);
-            newDic[randomizer.gameObject.name] = randomizer.GetValue();
-            newDic[randomizer.gameObject.name + ".isRare"] = randomizer.IsRare();
+            traitRandomizer.SetValue(secondaryRandomization);
+            traits[traitRandomizer.gameObject.name] = traitRandomizer.GetValue();
+            traits[traitRandomizer.gameObject.name + ".isRare"] = traitRandomizer.IsRare();
 
-            if (randomizer.gameObject.name == "stemLength")
+            if (traitRandomizer.gameObject.name == "stemLength")
             {
                 // Where stem length falls in its range, 0 to 1; a range of 2..6 with value 5 gives
                 // 0.75.
                 float sizeScaler =
-                    (randomizer.valueFloatRange - randomizer.minFloatRange) / 
-                    (randomizer.maxFloatRange - randomizer.minFloatRange);
-                newDic[".sizeValue"] =  sizeScaler;
+                    (traitRandomizer.valueFloatRange - traitRandomizer.minFloatRange) / 
+                    (traitRandomizer.maxFloatRange - traitRandomizer.minFloatRange);
+                traits[".sizeValue"] =  sizeScaler;
             }
         }
-        return newDic;
+        return traits;
     }
 
     public System.Random GetRandom()

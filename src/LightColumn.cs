@@ -26,14 +26,14 @@ public class LightColumn : LightSource
 
         for(int i=0; i<meshCollider.sharedMesh.vertices.Length; i++)
         {
-            Vector3 originalVertice = meshCollider.sharedMesh.vertices[i];
+            Vector3 originalVertex = meshCollider.sharedMesh.vertices[i];
             Vector3 normal = meshCollider.sharedMesh.normals[i];
             // Vertices are pushed out along their normal only where x > 0, by more the larger x
             // is; x is left unchanged so the length stays the same.
-            Vector3 direction = scatter * normal * Mathf.Max(0, originalVertice.x);
-            direction.x = 0;
+            Vector3 offset = scatter * normal * Mathf.Max(0, originalVertex.x);
+            offset.x = 0;
 
-            vertices.Add(originalVertice + direction);
+            vertices.Add(originalVertex + offset);
 
         }
 
@@ -111,7 +111,7 @@ public class LightColumn : LightSource
 
     void SetBackColumnActive(bool status)
     {
-        backColumn.gameObject.SetActive(status);
+        backColumn.SetActive(status);
     }
 
     #endregion
@@ -121,9 +121,9 @@ public class LightColumn : LightSource
 
     public void SetAlphas(float a)
     {
-        foreach (var lc in this.lightColumnRenderers)
+        foreach (var columnRenderer in lightColumnRenderers)
         {
-            lc.SetAlpha(a);
+            columnRenderer.SetAlpha(a);
         }
     }
 }

@@ -22,7 +22,7 @@ public class MasterAudio : MonoBehaviour
         currentVolume = Mathf.MoveTowards(currentVolume, targetVolume, Time.deltaTime);
 
         // Converts linear volume to decibels; 0.5 is about -6 dB, and 0 gives negative infinity.
-        masterGroup.audioMixer.SetFloat("MasterVolume", Mathf.Log10((currentVolume * SaveLoad.gameState.generalData.sfxVolume)) * 20);
+        masterGroup.audioMixer.SetFloat("MasterVolume", Mathf.Log10(currentVolume * SaveLoad.gameState.generalData.sfxVolume) * 20);
 
 
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -49,7 +50,7 @@ public class MeshHelper : MonoBehaviour
     {
         Mesh mesh = new Mesh();
 
-        var vertices = new System.Collections.Generic.List<Vector3>();
+        var vertices = new List<Vector3>();
 
         vertices.Add(new Vector3(-2f, -2f, 2f));
         vertices.Add(new Vector3(-2f, 2f, 2f));
@@ -60,7 +61,7 @@ public class MeshHelper : MonoBehaviour
         vertices.Add(new Vector3(2f, -2f, -2f));
         vertices.Add(new Vector3(2f, 2f, -2f));
 
-        var normals = new System.Collections.Generic.List<Vector3>();
+        var normals = new List<Vector3>();
 
         foreach (var vert in vertices)
         {
@@ -69,7 +70,7 @@ public class MeshHelper : MonoBehaviour
             normals.Add(vert.normalized * (reverse ? -1 : 1));
         }
 
-        var triangles = new System.Collections.Generic.List<int>();
+        var triangles = new List<int>();
 
         // Each three indices form a triangle, two per face; their order sets which side faces
         // outward.

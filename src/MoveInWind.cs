@@ -12,23 +12,22 @@ public class MoveInWind : MonoBehaviour
 
 	private void Start()
 	{
-		originalLocalRotation = base.transform.localRotation;
+		originalLocalRotation = transform.localRotation;
 		// A random phase per object keeps neighbours from swaying in step.
 		windOffset = Random.Range(0f, 1f);
 	}
 
 	private void Update()
 	{
-		float num = (insideOnly ? Weather.weather.windMag : Weather.weather.outsideWindMag);
-		Vector3 vector = (insideOnly ? Weather.weather.windVelocity : Weather.weather.outsideWindVelocity);
-		Vector3 vector2 = vector;
+		float windMag = insideOnly ? Weather.weather.windMag : Weather.weather.outsideWindMag;
+		Vector3 wind = insideOnly ? Weather.weather.windVelocity : Weather.weather.outsideWindVelocity;
 		// Skips near-zero vectors, for which LookRotation has no usable direction.
-		if (vector2.sqrMagnitude > 0.0001f)
+		if (wind.sqrMagnitude > 0.0001f)
 		{
-			Quaternion b = Quaternion.LookRotation(vector2 + Vector3.one * 1E-06f, Vector3.up);
+			Quaternion target = Quaternion.LookRotation(wind + Vector3.one * 1E-06f, Vector3.up);
 			// The blend weight swings between 0 and windResistance * magnitude; e.g. resistance 1
 			// and magnitude 0.4 sway between the rest pose and 40% towards the wind.
-			base.transform.localRotation = Quaternion.Lerp(originalLocalRotation, b, windResistance * num * (0.5f + 0.5f * Mathf.Sin(2f * windOffset * Mathf.PI + Time.time * (insideOnly ? Weather.weather.windTimeSpeed : Weather.weather.outsideWindTimeSpeed))));
+			transform.localRotation = Quaternion.Lerp(originalLocalRotation, target, windResistance * windMag * (0.5f + 0.5f * Mathf.Sin(2f * windOffset * Mathf.PI + Time.time * (insideOnly ? Weather.weather.windTimeSpeed : Weather.weather.outsideWindTimeSpeed))));
 		}
 	}
 }

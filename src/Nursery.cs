@@ -15,12 +15,11 @@ public class Nursery : TaskFurniture
 
     public Nursery()
     {
-        List<Task> nt = new List<Task>();
+        tasks = new List<Task>();
         // Arguments: title, verb, description, minutes, leaf cost, blossom cost. Studying costs 10
         // blossoms; growing is priced per plant by the cost overrides below.
-        nt.Add(new Task("Study", "Studying...", "Put a plant on the nursery & learn about it", 1, 0, 10));
-        nt.Add(new Task("Grow", "Growing...", "Enter a seed and grow a new plant", 1.5, 0, 0));
-        tasks = nt;
+        tasks.Add(new Task("Study", "Studying...", "Put a plant on the nursery & learn about it", 1, 0, 10));
+        tasks.Add(new Task("Grow", "Growing...", "Enter a seed and grow a new plant", 1.5, 0, 0));
     }
     public override bool CanStartTask(int id, out string msg)
     {
@@ -175,11 +174,11 @@ public class Nursery : TaskFurniture
                 // rule below applies separately.
                 int.Parse(noSpaces);
             }
-            catch (FormatException e)
+            catch (FormatException)
             {
                 return "Enter numbers & spaces only.";
             }
-            catch (OverflowException e)
+            catch (OverflowException)
             {
                 return "Seed is too long";
             }
@@ -220,8 +219,7 @@ public class Nursery : TaskFurniture
         string costMsg = "";
         if(item.blossomCost > 0)
         {
-            string b = "<sprite=1> " + item.blossomCost;
-            costMsg += b;
+            costMsg += "<sprite=1> " + item.blossomCost;
             if(item.leafCost > 0)
             {
                 costMsg += "  ";
@@ -229,8 +227,7 @@ public class Nursery : TaskFurniture
         }
         if(item.leafCost > 0)
         {
-            string l = "<sprite=0> " + item.leafCost;
-            costMsg += l;
+            costMsg += "<sprite=0> " + item.leafCost;
         }
 
         popupmsg += costMsg + ".";
@@ -268,13 +265,13 @@ public class Nursery : TaskFurniture
             return false;
         }
 
-        string mSL = noSpaces.Substring(0, 2);
-        string n = PlantAndPot.DecodeSeed(int.Parse(mSL), noSpaces.Substring(2));
+        string typeDigits = noSpaces.Substring(0, 2);
+        string seedDigits = PlantAndPot.DecodeSeed(int.Parse(typeDigits), noSpaces.Substring(2));
 
         try
         {
-            plantType = (Plant.PlantType)int.Parse(mSL);
-            seed = int.Parse(n);
+            plantType = (Plant.PlantType)int.Parse(typeDigits);
+            seed = int.Parse(seedDigits);
         }
         catch (Exception e)
         {

@@ -33,14 +33,14 @@ public class PDTime : MonoBehaviour
 		// adds 2 seconds of boost.
 		SaveLoad.gameState.generalData.timeBoost += Time.deltaTime * (timeScale - 1f);
 		// Elapsed game minutes since the last frame; e.g. 90 game seconds gives 1.5.
-		double num = (time - lastUpdateTime) / 60f;
-		foreach (PlantAndPot item in PlantAndPot.AllPlantAndPots())
+		double elapsedMinutes = (time - lastUpdateTime) / 60f;
+		foreach (PlantAndPot plantAndPot in PlantAndPot.AllPlantAndPots())
 		{
-			item.UpdateGrowth(num);
+			plantAndPot.UpdateGrowth(elapsedMinutes);
 		}
-		foreach (TaskFurniture item2 in TaskFurniture.AllTaskFurniture())
+		foreach (TaskFurniture taskFurniture in TaskFurniture.AllTaskFurniture())
 		{
-			item2.UpdateTask(num);
+			taskFurniture.UpdateTask(elapsedMinutes);
 		}
 	}
 
