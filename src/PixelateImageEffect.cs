@@ -25,19 +25,19 @@ public class PixelateImageEffect : MonoBehaviour {
         {
             // The shorter side is scaled down so cells stay square; on 1080×1920, x becomes
             // 0.5625.
-            aspectRatioMultiplier = new Vector2((float)Screen.width / (float)Screen.height, 1);
+            aspectRatioMultiplier = new Vector2((float)Screen.width / Screen.height, 1);
         }
         else
         {
-            aspectRatioMultiplier = new Vector2(1, (float)Screen.height / (float)Screen.width);
+            aspectRatioMultiplier = new Vector2(1, (float)Screen.height / Screen.width);
         }
 
         material.SetVector("_AspectRatioMultiplier", aspectRatioMultiplier);
 
         // Density swings by up to pixelDensityRange; with 80 and range 10 it moves between 70 and
         // 90.
-        int pixelDensity = this.pixelDensity + (Mathf.FloorToInt(Mathf.Sin(PDTime.time * pixelDensityTime) * pixelDensityRange));
-        material.SetInt("_PixelDensity", pixelDensity);
+        int density = pixelDensity + Mathf.FloorToInt(Mathf.Sin(PDTime.time * pixelDensityTime) * pixelDensityRange);
+        material.SetInt("_PixelDensity", density);
         Graphics.Blit(source, destination, material);
     }
 }

@@ -77,7 +77,7 @@ public class Placeable : Focusable
 
     public Color PlacementPosition()
     {
-        Color _finalColor = ViewControl.viewControl.IsClickable(this)
+        Color finalColor = ViewControl.viewControl.IsClickable(this)
                             && clickDetector.MouseOver()
                             && FocusController.mouseOverPlaceable == this
                             && FocusController.viewFocus != this ? Constants.hoverTint : Color.white;
@@ -106,8 +106,8 @@ public class Placeable : Focusable
             }
             else
             {
-                finalPosition = (Clicker.worldPos + Camera.main.transform.forward.normalized * Constants.ROOM_VIEW_FORWARD);
-                _finalColor = Color.red;
+                finalPosition = Clicker.worldPos + Camera.main.transform.forward.normalized * Constants.ROOM_VIEW_FORWARD;
+                finalColor = Color.red;
             }
             transform.position = finalPosition;
         }
@@ -122,7 +122,7 @@ public class Placeable : Focusable
             transform.forward = furnitureAnchor.transform.forward;
         }
 
-        return _finalColor;
+        return finalColor;
     }
 
     public virtual void PickUp()
@@ -166,7 +166,7 @@ public class Placeable : Focusable
 
     public virtual void Stash()
     {
-        if (furnitureAnchor != null) { furnitureAnchor.Unoccupy(); };
+        if (furnitureAnchor != null) { furnitureAnchor.Unoccupy(); }
         placeableData.furnitureAnchorId = -1;
         placeableData.furnitureId = -1;
         Inventory.inventory.AddToInventory(this);

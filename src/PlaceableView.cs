@@ -166,8 +166,8 @@ public class PlaceableView : View
             FocusController.ChangeViewToFocusOn(null);
             return;
         }
-        nextButton.gameObject.SetActive(FocusController.viewPlaceable.furnitureAnchor.NextOrPrevFocusable(true) != null);
-        prevButton.gameObject.SetActive(FocusController.viewPlaceable.furnitureAnchor.NextOrPrevFocusable(false) != null);
+        nextButton.SetActive(FocusController.viewPlaceable.furnitureAnchor.NextOrPrevFocusable(true) != null);
+        prevButton.SetActive(FocusController.viewPlaceable.furnitureAnchor.NextOrPrevFocusable(false) != null);
         plantEditPanel.SetActive(isPlant);
         plantStatusPanel.SetActive(isPlant);
         extraEditPanel.SetActive(isPlant);
@@ -177,11 +177,10 @@ public class PlaceableView : View
         subtitlePanel.SetActive(isPlant);
         if (isPlant)
         {
-            LightStatusPanel[] lightStatusPanels = GetComponentsInChildren<LightStatusPanel>();
-            foreach (LightStatusPanel line in lightStatusPanels)
+            foreach (LightStatusPanel panel in GetComponentsInChildren<LightStatusPanel>())
             {
-                line.UpdateVisuals();
-            };
+                panel.UpdateVisuals();
+            }
 
 
             // Setting the slider value raises its change event. This flag stops that event from
@@ -239,22 +238,22 @@ public class PlaceableView : View
         // Every status panel starts on the disable list. Only the one that matches the status is
         // taken off, so at most one stays visible, and none when the status matches no case.
         List<GameObject> toDisable = new List<GameObject>(allPlantStatusPanels);
-        string prizeAmount;
-        bool isUrgent;
-        // prizeAmount holds the prize count for prize statuses and the warning text for the
+        string statusText;
+        bool noShow;
+        // statusText holds the prize count for prize statuses and the warning text for the
         // warning status.
-        Focusable.status plantStatus = FocusController.viewPlantAndPot.GetStatus(out prizeAmount, out isUrgent);
+        Focusable.status plantStatus = FocusController.viewPlantAndPot.GetStatus(out statusText, out noShow);
         switch (plantStatus)
         {
             case Focusable.status.leafPrize:
                 toDisable.Remove(plantLeafPrizeButton);
                 plantLeafPrizeButton.SetActive(true);
-                plantLeafPrizeButtonCount.text = prizeAmount;
+                plantLeafPrizeButtonCount.text = statusText;
                 break;
             case Focusable.status.blossomPrize:
                 toDisable.Remove(plantBlossomPrizeButton);
                 plantBlossomPrizeButton.SetActive(true);
-                plantBlossomPrizeButtonCount.text = prizeAmount;
+                plantBlossomPrizeButtonCount.text = statusText;
                 break;
             case Focusable.status.growing:
                 toDisable.Remove(plantHealthyPanel);
@@ -263,7 +262,7 @@ public class PlaceableView : View
             case Focusable.status.warning:
                 toDisable.Remove(plantWarningPanel);
                 plantWarningPanel.SetActive(true);
-                plantWarningPanelDescription.text = prizeAmount;
+                plantWarningPanelDescription.text = statusText;
                 break;
             case Focusable.status.water:
                 toDisable.Remove(plantWaterButton);
@@ -271,20 +270,20 @@ public class PlaceableView : View
                 break;
         }
 
-        foreach (GameObject line in toDisable)
+        foreach (GameObject panel in toDisable)
         {
-            line.SetActive(false);
+            panel.SetActive(false);
         }
     }
 
     public void CollectPrizes()
     {
-        int moneyGain, xpGain;
-        FocusController.viewPlantAndPot.CollectPrize(out moneyGain, out xpGain);
-        StatusButtonControl.CreatePrizeCollectAnimation(spawnPrizeAnimationHere.transform.position, moneyGain, xpGain);
+        int leaves, blossoms;
+        FocusController.viewPlantAndPot.CollectPrize(out leaves, out blossoms);
+        StatusButtonControl.CreatePrizeCollectAnimation(spawnPrizeAnimationHere.transform.position, leaves, blossoms);
         // The animation uses the same gains as the saved amounts, so both must come from this
         // single CollectPrize call.
-        StatusButtonControl.AddMoneyThenSave(moneyGain, xpGain);
+        StatusButtonControl.AddMoneyThenSave(leaves, blossoms);
         snipAudio.Play(1.3f);
     }
 
@@ -332,7 +331,7 @@ public class PlaceableView : View
     {
         // Wraps both ways through Pot.PotStyles. Going forward past the last style gives 0, and
         // going back from 0 gives the last style. This assumes the enum values run 0..n-1.
-        int newStyle = ((int)FocusController.viewPlantAndPot.plantAndPotData.potStyle) + change;
+        int newStyle = (int)FocusController.viewPlantAndPot.plantAndPotData.potStyle + change;
         if(newStyle >= System.Enum.GetNames(typeof(Pot.PotStyles)).Length)
         {
             newStyle = 0;

@@ -230,9 +230,9 @@ public class Plant : HasTraits
         leafPrefab = Instantiate(leafPF);
 
         leafPrefab.transform.parent = flatNotYetParentedPartsParent.transform;
-        List<float> inList = new List<float>();
-        inList.Add((float)primaryTraits["leafCurl"]);
-        leafPrefab.GetComponent<Leaf>().GenerateMeshes(inList, leavesCup);
+        List<float> curlAmounts = new List<float>();
+        curlAmounts.Add((float)primaryTraits["leafCurl"]);
+        leafPrefab.GetComponent<Leaf>().GenerateMeshes(curlAmounts, leavesCup);
         Vector3 leafScaleMod = new Vector3((float)primaryTraits["leafScaleModX"], (float)primaryTraits["leafScaleModY"], (float)primaryTraits["leafScaleModZ"]);
 
         leafPrefab.transform.localScale = Vector3.Scale(leafScaleMod, leafPrefab.transform.localScale);
@@ -265,7 +265,7 @@ public class Plant : HasTraits
 
 
 
-        System.Collections.Generic.Dictionary<string, object> currentTraits;
+        Dictionary<string, object> currentTraits;
 
         int mainStemCount = (int)primaryTraits["mainStemCount"];
 
@@ -289,7 +289,7 @@ public class Plant : HasTraits
 
         float mainToSecondaryHeightDif = (float)primaryTraits["mainToSecondaryHeightDif"];
 
-        bool isFirstWithBestOptions = false;
+        bool anyStemHasExtraCurves = false;
         for (int mainstemIndex = 0; mainstemIndex < mainStemCount; mainstemIndex++)
         {
 
@@ -306,13 +306,13 @@ public class Plant : HasTraits
             {
                 if ((int)currentTraits["stemSplineExtraCurves"] > 0)
                 {
-                    isFirstWithBestOptions = true;
+                    anyStemHasExtraCurves = true;
                 }
                 else
                 {
-                    if (!isFirstWithBestOptions && mainstemIndex == mainStemCount - 1)
+                    if (!anyStemHasExtraCurves && mainstemIndex == mainStemCount - 1)
                     {
-                        currentTraits["stemSplineExtraCurves"] = (object)1;
+                        currentTraits["stemSplineExtraCurves"] = 1;
                     }
                 }
             }
@@ -322,11 +322,11 @@ public class Plant : HasTraits
 
             
             //tallest at start
-            float mainstemHeightModByOrder = 1 - (((float)mainstemIndex) / ((float)mainStemCount));
+            float mainstemHeightModByOrder = 1 - (float)mainstemIndex / mainStemCount;
             float mainStemFinalHeightMod = mainToSecondaryHeightDif * mainstemHeightModByOrder + (1-mainToSecondaryHeightDif);
-            float stemLength = (float)(currentTraits["stemLength"])*mainStemFinalHeightMod;
+            float stemLength = (float)currentTraits["stemLength"]*mainStemFinalHeightMod;
             mainStem.stemLength = stemLength;
-            mainStem.baseStemRadius = (float)(currentTraits["stemRadius"]);
+            mainStem.baseStemRadius = (float)currentTraits["stemRadius"];
             mainStem.growthValueTimeSpan = 1f;
             mainStem.branchTimeOnParent = 0f;
 
@@ -345,10 +345,10 @@ public class Plant : HasTraits
 
            
             BranchingPattern branchingPattern = new BranchingPattern(this, currentTraits);
-            float tempGrowthTime = growthTime;
+            float stemGrowthTime = growthTime;
             if (mainStemCount < 2)
             {
-                tempGrowthTime = growthTime;
+                stemGrowthTime = growthTime;
             } else
             {
                 // With several main stems, they grow one after another. With 4 stems and
@@ -360,19 +360,19 @@ public class Plant : HasTraits
                 float stemMod = 1f/mainStemCount;
                 if (mainstemIndex< stemGrowingNow)
                 {
-                    tempGrowthTime = 1-extraModBase+extraModBase*growthTime;
+                    stemGrowthTime = 1-extraModBase+extraModBase*growthTime;
                 }
                 else if (mainstemIndex == stemGrowingNow)
                 {
                     float leftoverStemTimePctg = (growthTime - stemMod* stemGrowingNow)/ stemMod ;
-                    tempGrowthTime = (1 - extraModBase) * leftoverStemTimePctg + extraModBase * growthTime;
+                    stemGrowthTime = (1 - extraModBase) * leftoverStemTimePctg + extraModBase * growthTime;
                 } else
                 {
-                    tempGrowthTime = 0;
+                    stemGrowthTime = 0;
                 }
             }
 
-            mainStem.Generate(this, null, branchingPattern, tempGrowthTime);
+            mainStem.Generate(this, null, branchingPattern, stemGrowthTime);
 
             // The first stem is offset by polar coordinates from the primary traits and keeps zero
             // rotation.
@@ -386,7 +386,7 @@ public class Plant : HasTraits
                 // Secondary stems are spread evenly around a circle by their position in the index
                 // list. They are turned to face their angle and pushed out by a random distance
                 // between the min and max radius.
-                float placementAngle = ((float)Math.PI*2)*((float)(shuffledSecondaryStemIndices.IndexOf(mainstemIndex))/(float)(shuffledSecondaryStemIndices.Count));
+                float placementAngle = ((float)Math.PI*2)*((float)shuffledSecondaryStemIndices.IndexOf(mainstemIndex)/shuffledSecondaryStemIndices.Count);
                 float placementDistance = secondaryStemsPlacementMin + secondaryStemsPlacementRange*GetHandyRandomAndIterate();
                 mainStem.transform.localEulerAngles = new Vector3(mainStem.transform.eulerAngles.x, placementAngle*Mathf.Rad2Deg, mainStem.transform.eulerAngles.z);
                 mainStem.transform.localPosition += new Vector3(Mathf.Cos(placementAngle) * placementDistance, 0, Mathf.Sin(placementAngle) * placementDistance);
@@ -429,8 +429,8 @@ public class Plant : HasTraits
             // used for the leaf ribs.
             stemEndColor = ((bool)primaryTraits["stemColorGradient"]) ? (Color)primaryTraits["stemEndColor"] : (Color)primaryTraits["stemStartColor"];
 
-            stemMaterial.SetColor("_Color", (Color)stemStartColor);
-            stemMaterial.SetColor("_Color2", (Color)stemEndColor);
+            stemMaterial.SetColor("_Color", stemStartColor);
+            stemMaterial.SetColor("_Color2", stemEndColor);
         }
         // A rare stem color makes the leaf tint start from the lamina trait color instead of the
         // stem color.
@@ -448,7 +448,7 @@ public class Plant : HasTraits
         {
             leafMaterial = new Material(baseLeafMaterial);
             leafMaterial.SetTexture("_MainTex", (Texture)primaryTraits["leafTex"]);
-            leafMaterial.SetColor("_RibColor", (Color)stemEndColor);
+            leafMaterial.SetColor("_RibColor", stemEndColor);
             leafMaterial.SetColor("_LaminaColor", newLaminaColor);
 
             bool isVariegated = (bool)primaryTraits["leafIsVariegated"];
@@ -471,7 +471,7 @@ public class Plant : HasTraits
             flowerPetalMaterial.SetColor("_EarlyBloomColor", newLaminaColor.DarkenOrLightenColor(.9f));
             flowerPetalMaterial.SetFloat("_bloom", blossomTime);
 
-            ((primaryTraits["flowerPrefab"] as GameObject).GetComponent<Flower>()).ApplyChangesToPetalMaterial(flowerPetalMaterial);
+            (primaryTraits["flowerPrefab"] as GameObject).GetComponent<Flower>().ApplyChangesToPetalMaterial(flowerPetalMaterial);
 
             flowerCenterMaterial = new Material(baseFlowerCenterMaterial);
             flowerCenterMaterial.SetColor("_Color1", (Color)primaryTraits["flowerCenterColor"]);
@@ -515,11 +515,11 @@ public class Plant : HasTraits
         foreach (Flower f in GetComponentsInChildren<Flower>())
         {
             float myMin = Mathf.Infinity;
-            foreach (Flower ff in GetComponentsInChildren<Flower>())
+            foreach (Flower other in GetComponentsInChildren<Flower>())
             {
-                if (f != ff)
+                if (f != other)
                 {
-                    float dist = Vector3.Distance(f.transform.position, ff.transform.position);
+                    float dist = Vector3.Distance(f.transform.position, other.transform.position);
 
                     totalDist += dist;
                     distCount += 1;
@@ -540,8 +540,8 @@ public class Plant : HasTraits
 
         // With no measurable pairs, a very large value is used. This pushes the cramp factors
         // high, so flowers keep full size.
-        float avgMinDist = (minDistCount > 0)? totalMinDist / (float)minDistCount: 10000000;
-        float avgDist = (distCount>0)? totalDist / (float)distCount : 10000000;
+        float avgMinDist = (minDistCount > 0)? totalMinDist / minDistCount: 10000000;
+        float avgDist = (distCount>0)? totalDist / distCount : 10000000;
 
         float flowerScaleYZ =(float)primaryTraits["flowerScaleModYZ"]*.25f;
         crampFactorAvgMin = avgMinDist / flowerScaleYZ;

@@ -42,7 +42,7 @@ public class PlantAndPot : Placeable
 	/// Fractions along each main stem's spline that HighestPoint samples; only those at or below
 	/// the current growth time are used.
 	/// </summary>
-	private static List<float> checktimes = new List<float> { 0f, 0.2f, 0.4f, 0.6f, 0.8f, 1f };
+	private static List<float> checkTimes = new List<float> { 0f, 0.2f, 0.4f, 0.6f, 0.8f, 1f };
 
 	private float lastG;
 
@@ -57,7 +57,7 @@ public class PlantAndPot : Placeable
 		return allPlantsAndPots;
 	}
 
-	public static void ResetAllStatusButtonPositons()
+	public static void ResetAllStatusButtonPositions()
 	{
 		foreach (PlantAndPot plantAndPot in AllPlantAndPots())
 		{
@@ -152,9 +152,9 @@ public class PlantAndPot : Placeable
 
 	public static PlantAndPot Load(SaveData data)
 	{
-		GameObject gO = GameObject.Instantiate(PrefabHelper.prefabHelper.plantAndPotPrefab);
+		GameObject plantAndPotObject = GameObject.Instantiate(PrefabHelper.prefabHelper.plantAndPotPrefab);
 
-		PlantAndPot plantAndPot = gO.GetComponent<PlantAndPot>();
+		PlantAndPot plantAndPot = plantAndPotObject.GetComponent<PlantAndPot>();
 
 		plantAndPot.LoadObj(data);
 
@@ -200,7 +200,7 @@ public class PlantAndPot : Placeable
 
 		plant.Generate(GetGrowthTime(plantAndPotData.growthStage, (float) plantAndPotData.growthStageProgress), GetBlossomTime());
 
-		pot.SetBackgStarterColor(plantAndPotData.potColor);
+		pot.SetPotColor(plantAndPotData.potColor);
 		pot.SetPotScaleMod(plantAndPotData.potScaleMod);
 
 		// Placement depends on plantBase, so it must follow SetPotScaleMod; SetPotScaleMod repeats
@@ -272,7 +272,7 @@ public class PlantAndPot : Placeable
 
 		// Progress is a fraction of the stage: e.g. 30 light-weighted minutes over a 120-minute
 		// stage adds 0.25.
-		double minutesForPercentage = GetMinutesPastForLightAmount(minutesPassed) / plant.GrowthStageDurationMinutes();
+		double progressGained = GetMinutesPastForLightAmount(minutesPassed) / plant.GrowthStageDurationMinutes();
 
 		// some plants grow faster
 		if (objId == 3 && plantAndPotData.growthStage < 1)
@@ -281,11 +281,11 @@ public class PlantAndPot : Placeable
 			// the rate.
 			if (FocusController.viewPlantAndPot == this)
 			{
-				minutesForPercentage *= 4.0;
+				progressGained *= 4.0;
 			}
 			else
 			{
-				minutesForPercentage *= 0.0;
+				progressGained *= 0.0;
 			}
 		}
 		else
@@ -293,17 +293,17 @@ public class PlantAndPot : Placeable
 			// faster growth is your first plant to make the game easier
 			if (AllPlantAndPots().Count() < 3)
 			{
-				minutesForPercentage *= 1.75;
+				progressGained *= 1.75;
 			}
 			else if (AllPlantAndPots().Count() < 4)
 			{
-				minutesForPercentage *= 1.35f;
+				progressGained *= 1.35f;
 			}
 		}
 
 		
 		// Clamped so a long absence fills at most the current stage; stages never skip.
-		plantAndPotData.growthStageProgress = (plantAndPotData.growthStageProgress + minutesForPercentage).DoubleClamp01();
+		plantAndPotData.growthStageProgress = (plantAndPotData.growthStageProgress + progressGained).DoubleClamp01();
 		plantAndPotData.growthStageLastCheckTime = DateTime.Now;
 
 		float newTime = GetGrowthTime(plantAndPotData.growthStage, (float) plantAndPotData.growthStageProgress);
@@ -345,7 +345,7 @@ public class PlantAndPot : Placeable
 
 	public void PositionViewCamera()
 	{
-		Vector3 wantedPosition = Vector3.up.normalized * CurrentHeight() * 0.5f;
+		Vector3 wantedPosition = Vector3.up * CurrentHeight() * 0.5f;
 
 		viewCamera.transform.position = transform.position - Vector3.forward * Constants.ROOM_VIEW_FORWARD + wantedPosition;
 		viewCamera.transform.eulerAngles = new Vector3(viewCamera.transform.eulerAngles.x, viewCamera.transform.eulerAngles.y, 0);
@@ -367,7 +367,7 @@ public class PlantAndPot : Placeable
 
 		// Squared ease-in that reaches 1 once the animation window has elapsed, so a stage's
 		// visible growth plays over roughly two scaled seconds.
-		return Mathf.Pow(Mathf.Clamp01(progress * plant.GrowthStageDurationMinutes() / (wantedMinutesForAnimation)), 2);
+		return Mathf.Pow(Mathf.Clamp01(progress * plant.GrowthStageDurationMinutes() / wantedMinutesForAnimation), 2);
 	}
 
 	private float GetGrowthTime(int growthstage, float progress)
@@ -388,9 +388,9 @@ public class PlantAndPot : Placeable
 
 		// Maps stage and in-stage time to 0..1 across all stages, then into 0.3..1 so a plant is
 		// never drawn at zero size.
-		float growTimeBetweenTheseTwoValues = (growthstage - 1 + growTimeInGrowthStage) / GrowthStageCount();
+		float overallGrowth = (growthstage - 1 + growTimeInGrowthStage) / GrowthStageCount();
 
-		return Mathf.Lerp(0.3f, 1, Mathf.Clamp01(growTimeBetweenTheseTwoValues));
+		return Mathf.Lerp(0.3f, 1, Mathf.Clamp01(overallGrowth));
 	}
 
 	private float GetBlossomTime()
@@ -444,11 +444,11 @@ public class PlantAndPot : Placeable
 
 		foreach (Stem stem in plant.mainStems)
 		{
-			foreach (float checkDistance in checktimes)
+			foreach (float checkTime in checkTimes)
 			{
-				if (checkDistance <= curTime)
+				if (checkTime <= curTime)
 				{
-					Vector3 point = stem.bezierSpline.GetPoint(checkDistance);
+					Vector3 point = stem.bezierSpline.GetPoint(checkTime);
 
 					if (point.y > highestPoint.y)
 					{
@@ -740,7 +740,7 @@ public class PlantAndPot : Placeable
 	public override Vector3 StatusButtonPosition() => CalculateStatusButtonPosition();
 	public Vector3 CalculateStatusButtonPosition(bool force = false)
 	{
-		// Cached until ResetAllStatusButtonPositons sets it back to zero.
+		// Cached until ResetAllStatusButtonPositions sets it back to zero.
 		if (!force &&
 			_statusButtonPosition.sqrMagnitude > 0.0000001f)
 		{
@@ -809,9 +809,9 @@ public class PlantAndPot : Placeable
 		return _statusButtonPosition;
 	}
 
-	public bool StatusButtonTooCloseTo(Vector3 _currentPosition, Vector3 otherPosition)
+	public bool StatusButtonTooCloseTo(Vector3 currentPosition, Vector3 otherPosition)
 	{
-		Vector3 diff = _currentPosition - otherPosition;
+		Vector3 diff = currentPosition - otherPosition;
 		// Close means within 0.25 horizontally and 1.5 vertically; depth is ignored.
 		return Mathf.Abs(diff.x) < 0.25f && Math.Abs(diff.y) < 1.5f;
 	}
@@ -821,7 +821,7 @@ public class PlantAndPot : Placeable
 		plantAndPotData.potColor = id;
 
 		SaveLoad.Save();
-		pot.SetBackgStarterColor(plantAndPotData.potColor);
+		pot.SetPotColor(plantAndPotData.potColor);
 		ClearScanTexture();
 	}
 
@@ -836,9 +836,9 @@ public class PlantAndPot : Placeable
 		ClearScanTexture();
 	}
 
-	public void SetName(string naame)
+	public void SetName(string newName)
 	{
-		plantAndPotData.name = naame;
+		plantAndPotData.name = newName;
 		plantTag.UpdateText();
 		SaveLoad.Save();
 	}
@@ -909,7 +909,7 @@ public class PlantAndPot : Placeable
 
 		// A 200-unit sphere cast along the z axis, centred on the plant, with radius 0.25; the
 		// brightest light source it hits sets the plant's light level.
-		RaycastHit[] results = Physics.SphereCastAll(new Ray(transform.position - Vector3.forward * length * 0.5f, Vector3.forward), 0.25f, length, (int)Constants.LIGHT_LAYERMASK);
+		RaycastHit[] results = Physics.SphereCastAll(new Ray(transform.position - Vector3.forward * length * 0.5f, Vector3.forward), 0.25f, length, Constants.LIGHT_LAYERMASK);
 
 		LightSource.LightAmount maxLight = LightSource.LightAmount.none;
 
@@ -959,7 +959,7 @@ public class PlantAndPot : Placeable
 
 	public void ResetCameraAndStatusButtonVariables()
 	{
-		ResetAllStatusButtonPositons();
+		ResetAllStatusButtonPositions();
 		_highestPoint = Vector3.zero;
 	}
 

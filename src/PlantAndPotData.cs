@@ -17,7 +17,7 @@ public class PlantAndPotData : PlaceableData
 
     public static Dictionary<string, string> NewGenericPlantAndPotData()
     {
-        Dictionary<string, string> newSaveDataFurniture = new Dictionary<string, string>
+        return new Dictionary<string, string>
         {
             // PlaceableData
             ["name"] = "",
@@ -46,8 +46,6 @@ public class PlantAndPotData : PlaceableData
             ["static"] = "False",
             ["growthStagePrizeGiven"] = "False",
         };
-
-        return newSaveDataFurniture;
     }
 
     #region Properties

@@ -37,7 +37,7 @@ public class Pot : MonoBehaviour
         meshRenderer.sharedMaterial = material;
     }
 
-    public void SetBackgStarterColor(int id)
+    public void SetPotColor(int id)
     {
         dirt.gameObject.SetActive(false);
 

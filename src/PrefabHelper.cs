@@ -118,9 +118,9 @@ public class PrefabHelper : MonoBehaviour
 			return PrefabForPlantType(data.plantType);
 		}
 
-		public GameObject PrefabForPlantType(Plant.PlantType tipe)
+		public GameObject PrefabForPlantType(Plant.PlantType plantType)
 		{
-			switch (tipe)
+			switch (plantType)
 			{
 					case Plant.PlantType.Starter:    return StarterPlantPrefab;
 					case Plant.PlantType.Prairie:    return PrairiePlantPrefab;
