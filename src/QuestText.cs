@@ -22,8 +22,8 @@ public class QuestText : MonoBehaviour
     private void Update() {
       if (Time.time < fadeOutEnd) {
         float fadeProgress = Mathf.Clamp01((Time.time-fadeOutStart)/(fadeOutEnd-fadeOutStart));
-        // Alpha falls from 1 to 0 over the first half and rises back to 1 over the second. At fadeProgress
-        // 0.25 or 0.75 the alpha is 0.5.
+        // Alpha falls from 1 to 0 over the first half and rises back to 1 over the second. At
+        // fadeProgress 0.25 or 0.75 the alpha is 0.5.
         float alpha = fadeProgress < 0.5f ? 1.0f-fadeProgress*2.0f : 2.0f*(fadeProgress-0.5f);
         txt.color = H.ColorWAlpha(txt.color, alpha);
       }
